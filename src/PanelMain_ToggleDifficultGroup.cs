@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Groups the difficulty toggles; all of its behaviour comes from UIToggleGroup.
+/// </summary>
+public class PanelMain_ToggleDifficultGroup : UIToggleGroup {
+}
