@@ -114,3 +114,9 @@ public class TestPhysics : MonoBehaviour
         Debug.Log(ball.position.ToString("F6"));
     }
 }
+
+[System.Serializable]
+public class info
+{
+    public string id;
+}

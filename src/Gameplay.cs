@@ -1,9 +1,8 @@
-using Stores;
+using Flagball.Analytics;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -11,7 +11,7 @@ public class PopupDialog : UIPopup
 
     System.Action onClose;
 
-    public void ShowDialog(string title, string content, System.Action onClose)
+    public void ShowDialog(string title, string content, System.Action onClose = null)
     {
         SetTitle(title);
         SetContent(content);

@@ -16,7 +16,7 @@ public class PopupOptions : UIPopup
     Action onCancel;
 
     public void ShowDialog(string title, string content, System.Action onAccept, 
-        System.Action onCancel, string acceptButtonContent = "Ok", string cancelButtonContent="Cancel")
+        System.Action onCancel = null, string acceptButtonContent = "Ok", string cancelButtonContent="Cancel")
     {
         SetTitle(title);
         SetContent(content);
