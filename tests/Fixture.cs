@@ -40,6 +40,48 @@ public static class Fixture
         return center;
     }
 
+    /// <summary>Every tutorial step, for a profile that has played them all.</summary>
+    public static readonly string[] Tutorials =
+    {
+        "tutorial_0.0", "tutorial_0.1", "tutorial_0.2", "tutorial_0.3", "tutorial_1.1", "tutorial_1.2", "tutorial_1.3", "tutorial_1.4",
+    };
+
+    /// <summary>
+    /// The game scene as the player builds it, started and run for a second, on a fresh PlayerPrefs
+    /// file or on one that holds the given profile.
+    /// </summary>
+    public static void Game(Profile saved = null)
+    {
+        Reset();
+        if (saved != null)
+        {
+            PlayerPrefs.SetString("PROFILE_SAVE", JsonUtility.ToJson(saved));
+            PlayerPrefs.Save();
+        }
+        Program.Load("Game");
+        Program.Wait(1f);
+    }
+
+    /// <summary>A saved profile past the tutorial, with its language chosen.</summary>
+    public static Profile Player() => new Profile { lang = "en", tutorials = new System.Collections.Generic.List<string>(Tutorials) };
+
+    /// <summary>A view field's value by name, as a reader sees it (a text's string).</summary>
+    public static object Field(object view, string field)
+    {
+        for (var t = view.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(view);
+        }
+        throw new MissingFieldException(view.GetType().Name, field);
+    }
+
+    public static string Text(object view, string field)
+    {
+        object value = Field(view, field);
+        return value is UnityEngine.UI.Text text ? text.text : ((TMPro.TextMeshProUGUI)value).text;
+    }
+
     /// <summary>A new profile as ProfileFunction fills it in (the first match unlocked).</summary>
     public static ProfileFunction Profile(out Profile profile)
     {
