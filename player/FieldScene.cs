@@ -4,7 +4,6 @@
 // World units: the field spans x -3.6..3.6 and y -6..6, the goal sits at (0, 5).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static class FieldScene
@@ -57,7 +56,8 @@ public static class FieldScene
         var field = fieldObj.AddComponent<GameField>();
         var root = Obj(fieldObj, "Root");
 
-        // The always-there parts, shown by SetFieldActive.
+        // The always-there parts, shown by SetFieldActive. Root stays active: LoadMap inits pooled
+        // elements before it shows the field, and they must have woken by then.
         var background = Obj(fieldObj, "Background");
         background.AddComponent<SpriteRenderer>().sprite = SceneKit.Sprite("field");
         var goal = Obj(fieldObj, "Goal", 0, 5);
@@ -109,7 +109,7 @@ public static class FieldScene
     static List<MultipleElementPool.Template> BuildTemplates(GameObject holder, Transform root, GameplayOutRule outRule)
     {
         var list = new List<MultipleElementPool.Template>();
-        GameObject T(string id, string name = null)
+        GameObject Template(string id, string name = null)
         {
             var go = Obj(holder, name ?? id, 0, 0, active: false);
             list.Add(new MultipleElementPool.Template { id = id, prefab = go });
@@ -117,12 +117,12 @@ public static class FieldScene
         }
 
         // Teammates: a trigger circle on the element itself (the ball looks for BallInteraction there).
-        Teammate(T("first_teammate"), typeof(Gameplay_FirstTeammate), "first_teammate", true);
-        Teammate(T("rotate_teammate"), typeof(Gameplay_RotateTeammate), "rotate_teammate", true);
-        var moving = Teammate(T("moving_teammate"), typeof(Gameplay_MovingTeammate), "moving_teammate", true);
+        Teammate(Template("first_teammate"), typeof(Gameplay_FirstTeammate), "first_teammate", true);
+        Teammate(Template("rotate_teammate"), typeof(Gameplay_RotateTeammate), "rotate_teammate", true);
+        var moving = Teammate(Template("moving_teammate"), typeof(Gameplay_MovingTeammate), "moving_teammate", true);
         Set(moving, "autoMove", Attr<Gameplay_Attribute_Move>(moving.gameObject, "move"));
 
-        var blocked = Teammate(T("blocked_teammate"), typeof(Gameplay_BlockedTeammate), "blocked_teammate", true);
+        var blocked = Teammate(Template("blocked_teammate"), typeof(Gameplay_BlockedTeammate), "blocked_teammate", true);
         var lockObj = Obj(blocked.gameObject, "obj_lock");
         var life = Life(blocked.gameObject, lockObj.AddComponent<SpriteRenderer>(), false);
         // The lock is solid until its life runs out; then the trigger circle catches the ball.
@@ -132,41 +132,41 @@ public static class FieldScene
             "lockedCol", lockedCol, "unlockedCol", unlockedCol, "lockedAnim", lockObj.AddComponent<Animator>());
         ((Gameplay_BlockedTeammate)blocked).animKeys = new[] { "lock_low", "lock_half", "lock_full" };
 
-        var passing = Teammate(T("passing_teammate"), typeof(Gameplay_PassingTeammate), "passing_teammate", false);
+        var passing = Teammate(Template("passing_teammate"), typeof(Gameplay_PassingTeammate), "passing_teammate", false);
         Set(passing, "target", Obj(passing.gameObject, "target", 0, 0, active: false).transform,
             "tf_receivePosition", Obj(passing.gameObject, "tf_receivePosition", 0, 0.3f).transform,
             "retargetTime", 1f, "ballPassSpeed", 8f, "timing", 0.5f);
 
         // Enemies, walls and bumpers: solid colliders so OnCollisionEnter2D reaches them.
-        var staticEnemy = Element<Gameplay_StaticEnemy>(T("static_enemy"), "static_enemy");
+        var staticEnemy = Element<Gameplay_StaticEnemy>(Template("static_enemy"), "static_enemy");
         Set(staticEnemy, "anim", Anim(staticEnemy.gameObject, "anim"));
         Circle(staticEnemy.gameObject, TeammateRadius, false);
         Attr<Gameplay_Attribute_BounceModify>(staticEnemy.gameObject, "bounce_modify");
 
-        var movingEnemy = Element<Gameplay_MovingEnemy>(T("moving_enemy"), "moving_enemy");
+        var movingEnemy = Element<Gameplay_MovingEnemy>(Template("moving_enemy"), "moving_enemy");
         Set(movingEnemy, "anim", Anim(movingEnemy.gameObject, "anim"),
             "mover", Attr<Gameplay_Attribute_Move>(movingEnemy.gameObject, "move"));
         Circle(movingEnemy.gameObject, TeammateRadius, false);
         Attr<Gameplay_Attribute_BallSpeedChange>(movingEnemy.gameObject, "ball_speed_change");
 
-        GoalKeeper(T("goalkeeper"));
+        GoalKeeper(Template("goalkeeper"));
 
-        var electric = Element<Gameplay_Electric>(T("electric"), "electric");
+        var electric = Element<Gameplay_Electric>(Template("electric"), "electric");
         electric.gameObject.AddComponent<SpriteRenderer>().sprite = SceneKit.Sprite("electric");
         Circle(electric.gameObject, 0.3f, true);
 
-        var sheep = Element<Gameplay_Sheep>(T("sheep"), "sheep");
+        var sheep = Element<Gameplay_Sheep>(Template("sheep"), "sheep");
         sheep.effect = "ef_sheep";
         sheep.gameObject.AddComponent<SpriteRenderer>().sprite = SceneKit.Sprite("sheep");
         Circle(sheep.gameObject, TeammateRadius, true);
 
-        var ballPlus = Element<Gameplay_BallPlus>(T("ball_plus"), "ball_plus");
+        var ballPlus = Element<Gameplay_BallPlus>(Template("ball_plus"), "ball_plus");
         ballPlus.gameObject.AddComponent<SpriteRenderer>().sprite = SceneKit.Sprite("ball_plus");
         Circle(ballPlus.gameObject, 0.3f, true);
         Attr<Gameplay_Attribute_DelayTime>(ballPlus.gameObject, "delay_time");
 
         // The bomb carries a body so that it meets the walls it rolls into.
-        var bomb = Element<Gameplay_RollingBomb>(T("rolling_bomb"), "rolling_bomb");
+        var bomb = Element<Gameplay_RollingBomb>(Template("rolling_bomb"), "rolling_bomb");
         bomb.areaOfEffect = new Rect(0, 0, 2.4f, 2f);
         bomb.gameObject.AddComponent<SpriteRenderer>().sprite = SceneKit.Sprite("rolling_bomb");
         bomb.gameObject.AddComponent<Rigidbody2D>();
@@ -174,12 +174,12 @@ public static class FieldScene
         // Nothing else enables the bomb's Move, so it starts itself.
         Set(Attr<Gameplay_Attribute_Move>(bomb.gameObject, "move"), "selfStart", true);
 
-        var bumper = Element<Gameplay_Element>(T("bumper"), "bumper");
+        var bumper = Element<Gameplay_Element>(Template("bumper"), "bumper");
         bumper.gameObject.AddComponent<SpriteRenderer>().sprite = SceneKit.Sprite("bumper");
         Circle(bumper.gameObject, 0.4f, false);
         Attr<Gameplay_Attribute_BallBounce>(bumper.gameObject, "ball_bounce");
 
-        var bar = Element<Gameplay_Element>(T("rotating_bar"), "rotating_bar");
+        var bar = Element<Gameplay_Element>(Template("rotating_bar"), "rotating_bar");
         var rotator = Obj(bar.gameObject, "rotator");
         var barPart = Obj(rotator, "bar");
         barPart.AddComponent<SpriteRenderer>().sprite = SceneKit.Sprite("rotating_bar");
@@ -187,12 +187,12 @@ public static class FieldScene
         Set(Attr<Gameplay_Attribute_CircleRotate>(bar.gameObject, "circle_rotate"), "rotatorTf", rotator.transform);
 
         // RollingBomb breaks what it finds by the name "Breakable".
-        var wall = Element<Gameplay_Element>(T("breakable_wall", "Breakable_Wall"), "breakable_wall");
+        var wall = Element<Gameplay_Element>(Template("breakable_wall", "Breakable_Wall"), "breakable_wall");
         Box(wall.gameObject, 1f, 0.4f, false);
         Life(wall.gameObject, wall.gameObject.AddComponent<SpriteRenderer>(), true);
 
         // The ball has no children: Effect_Item_Power takes the ball's first child for its own.
-        var ball = Element<Gameplay_Ball>(T("ball"), "ball");
+        var ball = Element<Gameplay_Ball>(Template("ball"), "ball");
         var ballCol = Circle(ball.gameObject, BallRadius, false);
         ball.sr = ball.gameObject.AddComponent<SpriteRenderer>();
         ball.sr.sprite = SceneKit.Sprite("ball");
@@ -344,17 +344,10 @@ public static class FieldScene
         return c;
     }
 
-    /// <summary>Sets serialized fields (private ones too) by name: Set(target, "a", 1, "b", x).</summary>
+    /// <summary>Sets several serialized fields by name: Set(target, "a", 1, "b", x).</summary>
     static T Set<T>(T target, params object[] pairs)
     {
-        for (int i = 0; i < pairs.Length; i += 2)
-        {
-            FieldInfo f = null;
-            for (var t = target.GetType(); f == null && t != null; t = t.BaseType)
-                f = t.GetField((string)pairs[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f == null) throw new MissingFieldException(target.GetType().Name, (string)pairs[i]);
-            f.SetValue(target, pairs[i + 1]);
-        }
+        for (int i = 0; i < pairs.Length; i += 2) SceneKit.Set(target, (string)pairs[i], pairs[i + 1]);
         return target;
     }
 

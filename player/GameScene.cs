@@ -38,7 +38,7 @@ public static class GameScene
         BuildSystems(SceneKit.Child(root, "Systems"));
 
         var prefabs = new Dictionary<string, GameObject>();
-        FieldScene.Build(root, prefabs);
+        var gameplay = FieldScene.Build(root, prefabs);
         var assets = SceneKit.LoadAssets(prefabs);
 
         var ui = SceneKit.Child(root, "UI");
@@ -46,7 +46,15 @@ public static class GameScene
         uiCamera.tag = "MainCamera";
         var uiSystem = ui.AddComponent<UISystem>();
         SceneKit.Set(uiSystem, "uiCamera", uiCamera);
-        SceneKit.Set(uiSystem, "sharedUI", SceneKit.Child(ui, "SharedUI"));
+        var sharedUI = SceneKit.Child(ui, "SharedUI");
+        // The menu bar's buttons, each reporting its click to analytics (the player's `open` presses them).
+        foreach (var panel in new[] { "PanelShop", "PanelCustom", "PanelPvP", "PanelRank" })
+        {
+            var click = SceneKit.Add<Analytics_ButtonClick>(sharedUI, "btn_" + panel);
+            click.gameObject.AddComponent<Button>();
+            (click.screen, click.action) = ("menu", panel);
+        }
+        SceneKit.Set(uiSystem, "sharedUI", sharedUI);
         SceneKit.Set(uiSystem, "panelTransition", ui.AddComponent<UIPanelTransition>());
         SceneKit.Set(uiSystem, "popupTransition", ui.AddComponent<UIPopupTransition>());
         SceneKit.Set(uiSystem, "panels", Panels.Select(t => (UIPanel)View(ui, t)).ToArray());
@@ -56,7 +64,11 @@ public static class GameScene
         SceneKit.Fill(preloading);
         preloading.gameObject.SetActive(false);
         var sync = SyncFile(root);
-        SceneKit.Fill(SceneKit.Add<MapPreview>(root, "MapPreview"));
+        // The preview renders the match's map on the play field into its own texture.
+        var preview = SceneKit.Add<MapPreview>(root, "MapPreview");
+        SceneKit.Set(preview, "field", gameplay.GetComponentInChildren<GameField>(true));
+        SceneKit.Set(preview, "renderTexture", new RenderTexture(720, 1280, 24));
+        SceneKit.Fill(preview);
 
         var bootstrap = root.AddComponent<GameBootstrap>();
         SceneKit.Set(bootstrap, "dataCenter", assets["DataCenter"]);
@@ -86,9 +98,14 @@ public static class GameScene
         systems.AddComponent<ProfileSystem>();
         systems.AddComponent<LoginSystem>().login = new Login();
 
+        // The inspector's ad settings: banner, interstitial and AdMob video on, with unit ids by name.
         var admob = SceneKit.Add<GoogleAdmob>(systems, "GoogleAdmob");
+        foreach (var (field, value) in new (string, object)[] { ("enableBanner", true), ("enableIads", true), ("enableVideos", true),
+            ("AndroidBannerId", "banner"), ("AndroidIadsId", "interstitial"), ("AndroidVideoId", "rewarded_video") })
+            SceneKit.Set(admob, field, value);
         var videoAds = SceneKit.Add<VideoAds>(systems, "VideoAds");
         SceneKit.Set(videoAds, "admob", admob);
+        SceneKit.Set(videoAds, "zoneId", "rewardedVideo");
         var thirdParties = systems.AddComponent<ThirdPartySystem>();
         SceneKit.Set(thirdParties, "thirdParties", new BaseThirdParty[]
         {
@@ -125,6 +142,16 @@ public static class GameScene
             case PopupMatchResult result:
                 SceneKit.Set(result, "rdr", new RenderTexture(720, 1280, 24));
                 SceneKit.Set(result, "rateURL", "market://details");
+                // Coins fly in one after another while the gold counts up.
+                SceneKit.Set(result, "delaySpawnGold", 0.1f);
+                SceneKit.Set(result, "delayEarnMoneyTime", 0.5f);
+                SceneKit.Set(result, "earnMoneyTimeTotal", 1.5f);
+                break;
+            case PopupItemQuickBuy itemQuickBuy:
+                SceneKit.Set(itemQuickBuy, "descFormat", "Buy 1 {0} for gold?");
+                break;
+            case PopupWatchVideo watchVideo:
+                SceneKit.Set(watchVideo, "icons", new[] { SceneKit.Sprite("gift"), SceneKit.Sprite("ball") });
                 break;
             case PanelGameplay gameplay:
                 gameplay.rateURL = "market://details";

@@ -90,8 +90,14 @@ public static class Program
                 break;
             }
             case "open":
-                typeof(UISystem).GetMethod("OpenPanel").MakeGenericMethod(GameType(words[1])).Invoke(null, null);
+            {
+                // A panel opens as a menu button opens it; a popup shows on top (UISystem.ShowPopup).
+                Type view = GameType(words[1]);
+                typeof(UISystem).GetMethod(typeof(UIPopup).IsAssignableFrom(view) ? "ShowPopup" : "OpenPanel").MakeGenericMethod(view).Invoke(null, null);
+                foreach (var button in UnityEngine.Object.FindObjectsOfType<Analytics_ButtonClick>())
+                    if (button.action == words[1]) button.Click();
                 break;
+            }
             case "tap":
                 Input.PostMouseButtonDown(0);
                 Wait(Frame);
@@ -142,6 +148,8 @@ public static class Program
     static object Convert(string word, Type type)
     {
         if (type.IsEnum) return Enum.Parse(type, word);
+        // A callback argument logs its word when the game calls it.
+        if (type == typeof(Action)) return (Action)(() => Console.WriteLine("[callback] " + word));
         return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
     }
 }

@@ -27,7 +27,8 @@ public class FPS : MonoBehaviour
             {
                 text.text = "Pause";
             }
-            // Refresh takes about 0.6 s when running, 0.5 s when paused.
+            // Refresh takes about 0.6 s when running. The waits count scaled time, so while time is
+            // paused (timeScale 0) the loop waits here; "Pause" shows when it starts paused.
             yield return new WaitForSeconds(0.5f);
         }
     }

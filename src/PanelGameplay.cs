@@ -259,6 +259,8 @@ public class PanelGameplay : UIPanel, IGameplayUI
         if (gp.State != Gameplay.GameplayState.PLAYING)
             return;
 
+        // Kept before use: using the item refreshes the bar, which puts the next item in this slot.
+        GameItemData usedItem = itemUI.ItemData;
         if (itemUI.ItemData != null)
         {
             ProfileFunction pf = FunctionCenter.Get<ProfileFunction>();
@@ -288,7 +290,7 @@ public class PanelGameplay : UIPanel, IGameplayUI
             pf.Done();
         }
 
-        ThirdPartySystem.Get<Analytics>().LogUseItem(matchData.codeId, itemUI.ItemData.codeId);
+        ThirdPartySystem.Get<Analytics>().LogUseItem(matchData.codeId, usedItem.codeId);
     }
 
     void ApplyItemEffect(GameItemData itemData)

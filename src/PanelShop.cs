@@ -33,6 +33,11 @@ public class PanelShop : UIPanel
         // The root stays inactive while the items are cloned, then is turned back on once layout
         // is done.
         root.gameObject.SetActiveSelf(false);
+        // The rows of an earlier opening go, so the shop is not laid out twice.
+        foreach (Transform child in root)
+        {
+            Destroy(child.gameObject);
+        }
 
         Vector2 curPos = Vector2.zero;
         ShopItemCollectionData[] collections = mng.Collections;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +17,22 @@ public static class Fixture
     public static void Reset()
     {
         EngineLoop.Reset();
+        // A new scene is a new program: the game's static events keep no handler of the last one.
+        foreach (var t in typeof(UIPanel).Assembly.GetTypes())
+            if (!t.ContainsGenericParameters && !t.Name.StartsWith("<"))
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(null, null);
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
+    }
+
+    /// <summary>A later launch: the game scene started again from what the last one saved.</summary>
+    public static void Relaunch()
+    {
+        string saved = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
+        Reset();
+        if (File.Exists(saved)) File.Copy(saved, Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"));
+        Program.Load("Game");
+        Program.Wait(1f);
     }
 
     /// <summary>

@@ -4,10 +4,10 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows one tutorial step over the screen. Tapping the step's target (the focus under the arrow,
-/// or anywhere for a step without an arrow) raises OnClearTutorialCondition with the step's
-/// endingCondition, so the screen below does what the step points at; the step is then cleared
-/// in the profile (paying its rewards), the popup closes and OnCompleteTutorial is raised with the
-/// step id, which is where a next step is loaded.
+/// or anywhere for a step without an arrow) clears the step in the profile (paying its rewards)
+/// and raises OnClearTutorialCondition with the step's endingCondition, so the screen below does
+/// what the step points at; the popup then closes and OnCompleteTutorial is raised with the step
+/// id, which is where a next step is loaded.
 /// </summary>
 public class PopupTutorial : UIPopup
 {
@@ -98,13 +98,7 @@ public class PopupTutorial : UIPopup
     /// </summary>
     public void OnClick_Target()
     {
-        // Kept aside: a condition handler may load another step into this popup.
-        TutorialData cleared = step;
-        if (OnClearTutorialCondition != null)
-        {
-            OnClearTutorialCondition(cleared.endingCondition);
-        }
-        Complete(cleared);
+        Complete(step, true);
     }
 
     /// <summary>
@@ -129,10 +123,11 @@ public class PopupTutorial : UIPopup
     }
 
     /// <summary>
-    /// Clears the step (ClearTutorial pays its rewards once), closes, then raises
+    /// Clears the step (ClearTutorial pays its rewards once) before its condition is raised, so
+    /// what the condition starts already has the rewards; then closes and raises
     /// OnCompleteTutorial, so a handler may load the next step into this popup.
     /// </summary>
-    private void Complete(TutorialData cleared)
+    private void Complete(TutorialData cleared, bool reachCondition = false)
     {
         string id = cleared.codeId;
         ProfileFunction pf = FunctionCenter.Get<ProfileFunction>();
@@ -140,6 +135,10 @@ public class PopupTutorial : UIPopup
         pf.ClearTutorial(id);
         pf.Done();
 
+        if (reachCondition && OnClearTutorialCondition != null)
+        {
+            OnClearTutorialCondition(cleared.endingCondition);
+        }
         Close();
         if (OnCompleteTutorial != null)
         {

@@ -13,7 +13,20 @@ namespace Firebase.Messaging
 
     public static class FirebaseMessaging
     {
-        public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-        public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+        static EventHandler<TokenReceivedEventArgs> tokenReceived;
+        static EventHandler<MessageReceivedEventArgs> messageReceived;
+
+        // Subscribing is what starts the real SDK (it then asks for a token); here it is logged.
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+        {
+            add { tokenReceived += value; UnityEngine.Debug.Log("[messaging] TokenReceived subscribed"); }
+            remove { tokenReceived -= value; }
+        }
+
+        public static event EventHandler<MessageReceivedEventArgs> MessageReceived
+        {
+            add { messageReceived += value; UnityEngine.Debug.Log("[messaging] MessageReceived subscribed"); }
+            remove { messageReceived -= value; }
+        }
     }
 }

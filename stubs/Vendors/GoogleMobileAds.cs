@@ -129,7 +129,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Debug.Log("[ads] interstitial shown");
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
-            Debug.Log("[ads] interstitial closed");
+            Debug.Log("[ads] interstitial closed (game time scale while open: " + Time.timeScale + ")");
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
 
