@@ -106,4 +106,19 @@ public static class Fixture
         pf.Set(profile);
         return pf;
     }
+
+    /// <summary>The log of `run`, then of frames until it holds `until` (a few seconds at most).</summary>
+    public static string Log(Action run, string until = null)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            run();
+            for (int i = 0; until != null && i < 600 && !log.ToString().Contains(until); i++) Program.Wait(0.1f);
+        }
+        finally { Console.SetOut(old); }
+        return log.ToString();
+    }
 }

@@ -38,14 +38,6 @@ public class MatchActionTests
     static bool Frozen => !Keeper.GetComponent<Gameplay_Attribute_Move>().enabled;
     static bool Sheep => ((GameObject)Fixture.Field(Keeper, "sheepObj")).activeSelf;
 
-    static string Log(Action action)
-    {
-        var output = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(output); }
-        return log.ToString();
-    }
 
     static string Preview => Fixture.Text(Object.FindObjectOfType<PopupPreviewMatch>(), "text_matchName");
 
@@ -67,7 +59,7 @@ public class MatchActionTests
         Use(0);
         Assert.Equal(10f, gp.FirstBall.ballSpeed);
         Assert.Equal(1, gp.FirstBall.transform.childCount);
-        string log = Log(() => Use(0));
+        string log = Fixture.Log(() => Use(0));
         Assert.Empty(Object.FindObjectsOfType<Gameplay_Attribute_Life>());
         Assert.Contains("use_item match=2.1.3 item=it_torch", log);
         Assert.False(Slots[0].gameObject.activeSelf);
@@ -174,7 +166,7 @@ public class MatchActionTests
         Object.FindObjectOfType<PopupPreviewMatch>().OnClick_Play();
         Program.Wait(4);
         Panel.ShowPausePopup();
-        Assert.Contains("game_result match=1.1.1 result=undefined", Log(pause.BackToMainScene));
+        Assert.Contains("game_result match=1.1.1 result=undefined", Fixture.Log(pause.BackToMainScene));
         Program.Wait(1);
         Assert.True(UISystem.GetPanel<PanelMain>().gameObject.activeSelf);
         Assert.False(Panel.gameObject.activeSelf);
@@ -191,13 +183,13 @@ public class MatchActionTests
         Program.Wait(0.1f);
         var picture = (UnityEngine.UI.Image)Fixture.Field(Object.FindObjectOfType<PopupShareFacebook>(), "img_picture");
         Assert.Equal(Screen.width, picture.sprite.texture.width);
-        Assert.Contains("[OpenURL] market://details", Log(result.RateGame));
+        Assert.Contains("[OpenURL] market://details", Fixture.Log(result.RateGame));
 
         result.GoToNextMatch();
         Assert.Equal("Village 2", Preview);
         var rate = Object.FindObjectOfType<PopupOptions>();
         Assert.Equal("Rate Game", Fixture.Text(rate, "text_title"));
-        Assert.Contains("[OpenURL] market://details", Log(rate.Accept));
+        Assert.Contains("[OpenURL] market://details", Fixture.Log(rate.Accept));
         Assert.True(Testing.GetProfile().isRated);
 
         Play("1.2.1").SetWinAbsolutely();

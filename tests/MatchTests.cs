@@ -54,14 +54,6 @@ public class MatchTests
     static PopupMatchResult Result => Object.FindObjectOfType<PopupMatchResult>();
     static Profile Saved => Testing.GetProfile();
 
-    static string Log(Action action)
-    {
-        var output = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(output); }
-        return log.ToString();
-    }
 
     [Fact]
     public void TapsShootFromTheFirstTeammatePassOnAndScore()
@@ -189,7 +181,7 @@ public class MatchTests
         Fixture.Game(Player());
         var gp = Play(code);
         string score = Score;
-        string log = Log(() => { Aim(x, y); Program.Wait(5); });
+        string log = Fixture.Log(() => { Aim(x, y); Program.Wait(5); });
         Assert.Contains(seen, log);
         Assert.Equal(score, Score);
         Assert.IsType<Gameplay_FirstTeammate>(Holder);

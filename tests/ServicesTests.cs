@@ -12,21 +12,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class ServicesTests
 {
-    /// <summary>The log of `run`, then of frames until it holds `until` (a few seconds at most).</summary>
-    static string Log(Action run, string until = null)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            run();
-            for (int i = 0; until != null && i < 600 && !log.ToString().Contains(until); i++) Program.Wait(0.1f);
-        }
-        finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
     static string[] Lines(string log) => log.Split('\n', StringSplitOptions.RemoveEmptyEntries);
 
     static void Offline(Action run)
@@ -58,7 +43,7 @@ public class ServicesTests
         StartFirstMatch(Fixture.Player());
         var admob = ThirdPartySystem.Get<GoogleAdmob>();
         Assert.True(admob.IadsReady);
-        string log = Log(() =>
+        string log = Fixture.Log(() =>
         {
             for (int i = 0; i < 15 && Object.FindObjectOfType<PopupMatchResult>() == null; i++) { Program.Run("tap"); Program.Wait(3f); }
         });
@@ -80,7 +65,7 @@ public class ServicesTests
         Fixture.Game(Fixture.Player());
         var admob = ThirdPartySystem.Get<GoogleAdmob>();
         bool? watched = null;
-        string log = Log(() =>
+        string log = Fixture.Log(() =>
         {
             admob.ShowBanner();
             admob.HideBanner();
@@ -97,7 +82,7 @@ public class ServicesTests
     {
         var profile = Fixture.Player();
         profile.items.Add(new Profile.GameItem { id = "it_extra_ball", value = 1 });
-        string log = Log(() =>
+        string log = Fixture.Log(() =>
         {
             StartFirstMatch(profile);
             Object.FindObjectsOfType<PanelGameplay_ItemUI>().First(ui => ui.ItemData.codeId == "it_extra_ball").OnClick();
@@ -113,7 +98,7 @@ public class ServicesTests
     [Fact]
     public void LoginLooksTheCountryUpAndKeepsItsData()
     {
-        Offline(() => Assert.Contains("Country lookup failed", Log(() => Fixture.Game(Fixture.Player()), "Country lookup failed")));
+        Offline(() => Assert.Contains("Country lookup failed", Fixture.Log(() => Fixture.Game(Fixture.Player()), "Country lookup failed")));
         Assert.Equal("", SingletonSystem<LoginSystem>.Instance.getCountryCode());
         Fixture.Relaunch();
         var login = SingletonSystem<LoginSystem>.Instance;
@@ -124,7 +109,7 @@ public class ServicesTests
         login.SaveLoginType("Guest");
         login.SaveAccountLogin(new AccountInfo { type = "Guest" });
 
-        Offline(() => Assert.DoesNotContain("Country lookup failed", Log(() => { Fixture.Relaunch(); Program.Wait(1f); })));
+        Offline(() => Assert.DoesNotContain("Country lookup failed", Fixture.Log(() => { Fixture.Relaunch(); Program.Wait(1f); })));
         login = SingletonSystem<LoginSystem>.Instance;
         Assert.Equal(new[] { "VN", "id-2", "id-1", "Guest" }, new[] { login.login._countrycode, login.getId(), login.getOldId(), login.GetLoginType() });
         login.LoadAccountInfo();
@@ -134,7 +119,7 @@ public class ServicesTests
     [Fact]
     public void CloudMessagingSubscribes()
     {
-        string log = Log(() => Fixture.Game(Fixture.Player()));
+        string log = Fixture.Log(() => Fixture.Game(Fixture.Player()));
         Assert.Contains("[messaging] TokenReceived subscribed\n[messaging] MessageReceived subscribed", log);
     }
 
@@ -142,8 +127,8 @@ public class ServicesTests
     public void TestPhysicsLandsTheShotOnceOrManyTimes()
     {
         var test = Harness<TestPhysics>("TestPhysics");
-        string once = Log(() => { test.StartSimulation(); test.StartSimulation(); Program.Wait(3f); });
-        string many = Log(() => { test.StartMassSimulation(); Program.Wait(8f); });
+        string once = Fixture.Log(() => { test.StartSimulation(); test.StartSimulation(); Program.Wait(3f); });
+        string many = Fixture.Log(() => { test.StartMassSimulation(); Program.Wait(8f); });
 
         const string landing = "(-2.549999, 0.416728, 0.000000)";
         Assert.Equal(new[] { landing }, Lines(once));
@@ -155,7 +140,7 @@ public class ServicesTests
     [InlineData(true, "Connection refused")]
     public void TestServerRequestLogsReplyOrError(bool offline, string logged)
     {
-        Action run = () => Assert.Contains(logged, Log(() => Harness<TestServerRequest>("TestServerRequest"), logged));
+        Action run = () => Assert.Contains(logged, Fixture.Log(() => Harness<TestServerRequest>("TestServerRequest"), logged));
         if (offline) Offline(run); else run();
     }
 

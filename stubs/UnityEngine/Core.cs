@@ -131,7 +131,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.Stop(routine);
         public void StopCoroutine(IEnumerator routine) => Engine.Stop(Engine.coroutines.FirstOrDefault(c => c.owner == this && c.root == routine));
-        public void StopAllCoroutines() => Engine.StopAll(this);
     }
 
     public class ScriptableObject : Object
@@ -233,7 +232,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

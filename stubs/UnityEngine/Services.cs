@@ -65,7 +65,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Current.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => Current[key] = value ?? "";
-        public static bool HasKey(string key) => Current.ContainsKey(key);
         public static void Save() { var s = Current; File.WriteAllText(loadedPath, JsonConvert.SerializeObject(s, Formatting.Indented)); }
     }
 
