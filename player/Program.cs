@@ -85,7 +85,7 @@ public static class Program
             case "type":
             {
                 var (target, member) = Find(words[1]);
-                var field = Field(target.GetType(), member);
+                var field = SceneKit.Field(target.GetType(), member);
                 ((InputField)field.GetValue(target)).text = string.Join(" ", words.Skip(2));
                 break;
             }
@@ -133,16 +133,6 @@ public static class Program
         int n = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0;
         if (n >= all.Length) throw new ArgumentException("no active " + m.Groups[1].Value + "#" + n);
         return (all.GetValue(n), m.Groups[3].Value);
-    }
-
-    static FieldInfo Field(Type type, string name)
-    {
-        for (var t = type; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new ArgumentException("no field " + name);
     }
 
     static object Convert(string word, Type type)

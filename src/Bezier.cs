@@ -6,8 +6,8 @@ using UnityEngine;
 public class Bezier
 {
     /// <summary>
-    /// Quadratic curve as nested lerps; Vector3.Lerp clamps t, so values outside 0..1 give the end
-    /// points, as the cubic overloads do.
+    /// Quadratic curve as nested lerps; unlike the cubic overloads, t is not clamped, so values
+    /// outside 0..1 extrapolate.
     /// </summary>
     public static Vector3 GetPoint(Vector3 _p0, Vector3 _p1, Vector3 _p2, float _t)
     {

@@ -19,7 +19,7 @@ public class FPS : MonoBehaviour
             if (Time.timeScale == 1)
             {
                 // Reads unscaledDeltaTime after a short wait; a 0.02 s frame shows "FPS :50".
-                yield return new WaitForSeconds(0.1f);
+                yield return new WaitForSecondsRealtime(0.1f);
                 count = (1 / Time.unscaledDeltaTime);
                 text.text = "FPS :" + Mathf.Round(count);
             }
@@ -27,9 +27,8 @@ public class FPS : MonoBehaviour
             {
                 text.text = "Pause";
             }
-            // Refresh takes about 0.6 s when running. The waits count scaled time, so while time is
-            // paused (timeScale 0) the loop waits here; "Pause" shows when it starts paused.
-            yield return new WaitForSeconds(0.5f);
+            // Refresh takes about 0.6 s when running, 0.5 s when paused.
+            yield return new WaitForSecondsRealtime(0.5f);
         }
     }
 }

@@ -14,9 +14,18 @@ public class Gameplay_Interaction : MonoBehaviour
 
     #region Member Functions
 
+    /// <summary>
+    /// Hands a match its ball; teammates still holding a ball of a match that was left drop it.
+    /// </summary>
     public void SetBall(Gameplay_Ball ball)
     {
         this.ball = ball;
+        // Hidden ones too: the penalty's shooter waits hidden until a penalty phase.
+        Gameplay_Teammate[] teammates = FindObjectOfType<Gameplay>().GetComponentsInChildren<Gameplay_Teammate>(true);
+        for (int i = 0; i < teammates.Length; i++)
+        {
+            teammates[i].ClearBall();
+        }
     }
 
     public void StartGame()

@@ -42,11 +42,7 @@ public static class Fixture
     public static DataCenter Data()
     {
         Reset();
-        var sync = new GameObject("SyncFile").AddComponent<PopupSyncFile>();
-        SceneKit.Set(sync, "text_chapSettings", SceneKit.Text("chapsettings.csv"));
-        SceneKit.Set(sync, "text_mapSettings", SceneKit.Text("mapsettings.csv"));
-        SceneKit.Set(sync, "text_mapContents", SceneKit.Text("mapcontents.json"));
-        sync.Sync();
+        GameScene.SyncFile(new GameObject("Data")).Sync();
         Program.Wait(0.5f);
         var prefabs = new[] { "fx_blizzard", "fx_power", "fx_torch" }.ToDictionary(n => n, n => new GameObject(n));
         var center = (DataCenter)SceneKit.LoadAssets(prefabs)["DataCenter"];
@@ -82,20 +78,21 @@ public static class Fixture
     public static Profile Player() => new Profile { lang = "en", tutorials = new System.Collections.Generic.List<string>(Tutorials) };
 
     /// <summary>A view field's value by name, as a reader sees it (a text's string).</summary>
-    public static object Field(object view, string field)
-    {
-        for (var t = view.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(view);
-        }
-        throw new MissingFieldException(view.GetType().Name, field);
-    }
+    public static object Field(object view, string field) => SceneKit.Field(view.GetType(), field).GetValue(view);
 
     public static string Text(object view, string field)
     {
         object value = Field(view, field);
         return value is UnityEngine.UI.Text text ? text.text : ((TMPro.TextMeshProUGUI)value).text;
+    }
+
+    /// <summary>The match's preview, then Play, as PopupSelectLevel's match button leads there.</summary>
+    public static Gameplay Play(string code)
+    {
+        UISystem.GetPanel<PanelMain>().ShowMatchData(DataCenter.Instance.MatchDatas.Get(code));
+        UnityEngine.Object.FindObjectOfType<PopupPreviewMatch>().OnClick_Play();
+        Program.Wait(4);
+        return UnityEngine.Object.FindObjectOfType<Gameplay>();
     }
 
     /// <summary>A new profile as ProfileFunction fills it in (the first match unlocked).</summary>

@@ -19,15 +19,6 @@ public class MatchActionTests
         return p;
     }
 
-    /// <summary>The match's preview, then Play, as PopupSelectLevel's match button leads there.</summary>
-    static Gameplay Play(string code)
-    {
-        UISystem.GetPanel<PanelMain>().ShowMatchData(DataCenter.Instance.MatchDatas.Get(code));
-        Object.FindObjectOfType<PopupPreviewMatch>().OnClick_Play();
-        Program.Wait(4);
-        return Object.FindObjectOfType<Gameplay>();
-    }
-
     static PanelGameplay Panel => UISystem.GetPanel<PanelGameplay>();
     static PanelGameplay_ItemUI[] Slots => (PanelGameplay_ItemUI[])Fixture.Field(Panel, "itemUIs");
     static void Use(int slot) { Slots[slot].OnClick(); Program.Wait(3); }
@@ -45,7 +36,7 @@ public class MatchActionTests
     public void OwnedItemsFromTheBarRunTheirEffects()
     {
         Fixture.Game(Player(0, "it_extra_ball", "it_blizzard", "it_sheep", "it_power", "it_torch"));
-        var gp = Play("2.1.3");
+        var gp = Fixture.Play("2.1.3");
         Assert.NotEmpty(Object.FindObjectsOfType<Gameplay_Attribute_Life>());
 
         Use(0);
@@ -71,7 +62,7 @@ public class MatchActionTests
     public void BlizzardSheepAndPowerLastUntilTheSecondTurnStart()
     {
         Fixture.Game(Player(0, "it_blizzard", "it_sheep", "it_power"));
-        var gp = Play("2.1.3");
+        var gp = Fixture.Play("2.1.3");
         for (int i = 0; i < 3; i++) Use(1);
         Miss(gp);
         Assert.True(Frozen && Sheep);
@@ -104,7 +95,7 @@ public class MatchActionTests
     public void WithNoneOwnedQuickBuyPaysGoldOrWaitsForGoldToArrive()
     {
         Fixture.Game(Player(110));
-        var gp = Play("2.1.3");
+        var gp = Fixture.Play("2.1.3");
         Slots[0].OnClick();
         var buy = Object.FindObjectOfType<PopupItemQuickBuy>();
         Assert.Equal(0f, Time.timeScale);
@@ -137,8 +128,11 @@ public class MatchActionTests
     [Fact]
     public void PauseMutesTheChannelsResumesAfterItsBannerRetriesAndQuits()
     {
-        Fixture.Game(Player(0));
-        var gp = Play("1.1.1");
+        var p = Player(0);
+        // The free-item video offer on the retry is job 13's; its cooldown keeps it away here.
+        p.nextFreeVideo = DateTime.Now.AddHours(1).Ticks;
+        Fixture.Game(p);
+        var gp = Fixture.Play("1.1.1");
         Panel.ShowPausePopup();
         var pause = Object.FindObjectOfType<PopupPause>();
         var music = (PopupPause_ToggleSetting)Fixture.Field(pause, "setting_music");
@@ -160,11 +154,17 @@ public class MatchActionTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(Gameplay.GameplayState.PLAYING, gp.State);
 
+        // Left while the first teammate holds the ball, the match plays again from its new ball.
         Panel.ShowPausePopup();
         pause.RetryPlay();
         Assert.Equal("Village 1", Preview);
         Object.FindObjectOfType<PopupPreviewMatch>().OnClick_Play();
         Program.Wait(4);
+        Program.Run("tap");
+        Program.Wait(1.5f);
+        Program.Run("tap");
+        Program.Wait(1.5f);
+        Assert.Equal("1 - 1", Fixture.Text(Panel, "text_gameScore"));
         Panel.ShowPausePopup();
         Assert.Contains("game_result match=1.1.1 result=undefined", Fixture.Log(pause.BackToMainScene));
         Program.Wait(1);
@@ -176,7 +176,7 @@ public class MatchActionTests
     public void ResultPopupSharesRatesAndGoesOnToTheNextMatchHomeOrRetry()
     {
         Fixture.Game(Player(0));
-        Play("1.1.1").SetWinAbsolutely();
+        Fixture.Play("1.1.1").SetWinAbsolutely();
         Program.Wait(8);
         var result = Object.FindObjectOfType<PopupMatchResult>();
         result.ShareFacebook();
@@ -192,11 +192,11 @@ public class MatchActionTests
         Assert.Contains("[OpenURL] market://details", Fixture.Log(rate.Accept));
         Assert.True(Testing.GetProfile().isRated);
 
-        Play("1.2.1").SetWinAbsolutely();
+        Fixture.Play("1.2.1").SetWinAbsolutely();
         Program.Wait(8);
         result.Retry();
         Assert.Equal("Village 2", Preview);
-        Play("1.2.1").SetWinAbsolutely();
+        Fixture.Play("1.2.1").SetWinAbsolutely();
         Program.Wait(8);
         result.GoToHome();
         Assert.True(UISystem.GetPanel<PanelMain>().gameObject.activeSelf);
@@ -228,7 +228,7 @@ public class MatchActionTests
         p.games.Add(new Profile.LeagueGame { gameId = "1.1.1", state = MatchState.PASSED });
         p.games.Add(new Profile.LeagueGame { gameId = "1.2.1", state = state, playTime = cup ? 0 : 1 });
         Fixture.Game(p);
-        Play("1.2.1").SetWinAbsolutely();
+        Fixture.Play("1.2.1").SetWinAbsolutely();
         Program.Wait(8);
         var tutorial = Object.FindObjectOfType<PopupTutorial>();
         Assert.Equal(cup, tutorial != null);
@@ -246,12 +246,16 @@ public class MatchActionTests
         var p = Player(0);
         p.games.Add(new Profile.LeagueGame { gameId = "1.1.1", state = MatchState.UNLOCKED, playTime = 1 });
         Fixture.Game(p);
-        var gp = Play("1.1.1");
+        var gp = Fixture.Play("1.1.1");
         var offer = Object.FindObjectOfType<PopupWatchVideo>();
         Assert.Equal("Extra Item", Fixture.Text(offer, "text_title"));
         Assert.Equal("gift", ((UnityEngine.UI.Image)Fixture.Field(offer, "img_icon")).sprite.name);
         Assert.Equal(0f, Time.timeScale);
-        offer.Watch();
+        // With Unity Ads not ready the video comes from AdMob.
+        Environment.SetEnvironmentVariable("UNITYADS_READY", "0");
+        string log = Fixture.Log(offer.Watch);
+        Environment.SetEnvironmentVariable("UNITYADS_READY", null);
+        Assert.Contains("[ads] rewarded video shown", log);
         Program.Wait(3);
         var item = Testing.GetProfile().items.Single();
         Assert.Equal(1, item.value);
@@ -274,7 +278,7 @@ public class MatchActionTests
     public void APenaltyPhaseEndingTiedOffersOneMoreKickForAVideo(bool watch, string score)
     {
         Fixture.Game(Player(0));
-        var gp = Play("1.1.1");
+        var gp = Fixture.Play("1.1.1");
         Goal(gp);
         Miss(gp);
         Miss(gp);

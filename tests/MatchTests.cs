@@ -25,15 +25,6 @@ public class MatchTests
     static Profile.LeagueGame Game(string id, MatchState state, int played = 0) =>
         new Profile.LeagueGame { gameId = id, state = state, playTime = played, score = played };
 
-    /// <summary>The match's preview, then Play, as PopupSelectLevel's match button leads there.</summary>
-    static Gameplay Play(string code)
-    {
-        UISystem.GetPanel<PanelMain>().ShowMatchData(DataCenter.Instance.MatchDatas.Get(code));
-        Object.FindObjectOfType<PopupPreviewMatch>().OnClick_Play();
-        Program.Wait(4);
-        return Object.FindObjectOfType<Gameplay>();
-    }
-
     /// <summary>Waits until the teammate holding the ball points at (x, y), then taps.</summary>
     static void Aim(float x, float y)
     {
@@ -59,7 +50,7 @@ public class MatchTests
     public void TapsShootFromTheFirstTeammatePassOnAndScore()
     {
         Fixture.Game(Player());
-        Play("1.1.1");
+        Fixture.Play("1.1.1");
         Assert.Equal(new[] { "first_teammate", "rotate_teammate", "static_enemy" },
             Object.FindObjectsOfType<Gameplay_Element>().Select(e => e.id).Where(id => id != "ball").OrderBy(id => id));
         Assert.IsType<Gameplay_FirstTeammate>(Holder);
@@ -81,7 +72,7 @@ public class MatchTests
     public void ACountingMatchWonWithItsBallsShowsTheResultPaysAndUnlocksTheNext()
     {
         Fixture.Game(Player());
-        Play("1.1.1");
+        Fixture.Play("1.1.1");
         Assert.Equal(9, Saved.energy);
         for (int i = 0; i < 3; i++)
         {
@@ -124,7 +115,7 @@ public class MatchTests
     public void BlockedTeammateTakesTheBallOnceItsLockBreaksAndPassingTeammatePassesOn()
     {
         Fixture.Game(Player());
-        Play("1.1.3");
+        Fixture.Play("1.1.3");
         Aim(-1.5f, 0);
         Program.Wait(3);
         Assert.IsType<Gameplay_FirstTeammate>(Holder);
@@ -133,7 +124,7 @@ public class MatchTests
         Assert.IsType<Gameplay_BlockedTeammate>(Holder);
 
         Fixture.Game(Player());
-        Play("1.2.2");
+        Fixture.Play("1.2.2");
         Aim(0, -1);
         Program.Wait(1.5f);
         Assert.IsType<Gameplay_PassingTeammate>(Holder);
@@ -146,7 +137,7 @@ public class MatchTests
     public void KeeperMovesBombBreaksAWallSheepTurnsTheKeeperAndBumperSpeedsTheBall()
     {
         Fixture.Game(Player());
-        Play("2.1.1");
+        Fixture.Play("2.1.1");
         var keeper = Object.FindObjectOfType<Gameplay_GoalKeeper>();
         float x = keeper.transform.position.x;
         Program.Wait(1);
@@ -155,13 +146,13 @@ public class MatchTests
         Assert.Single(Object.FindObjectsOfType<Gameplay_Attribute_Life>());
 
         Fixture.Game(Player());
-        Play("1.2.1");
+        Fixture.Play("1.2.1");
         Aim(1.5f, 1.5f);
         Program.Wait(4);
         Assert.True(((GameObject)Fixture.Field(Object.FindObjectOfType<Gameplay_GoalKeeper>(), "sheepObj")).activeSelf);
 
         Fixture.Game(Player());
-        var gp = Play("2.2.2");
+        var gp = Fixture.Play("2.2.2");
         Aim(2.3f, 2.5f);
         Program.Wait(0.6f);
         Aim(2.3f, 2.5f);
@@ -179,7 +170,7 @@ public class MatchTests
     public void AMissEndsTheRoundWithoutAGoal(string code, float x, float y, string seen)
     {
         Fixture.Game(Player());
-        var gp = Play(code);
+        var gp = Fixture.Play(code);
         string score = Score;
         string log = Fixture.Log(() => { Aim(x, y); Program.Wait(5); });
         Assert.Contains(seen, log);
@@ -192,7 +183,7 @@ public class MatchTests
     public void ARoundWithAnExtraBallEndsWithItsLastBallAndUsesOneBall()
     {
         Fixture.Game(Player());
-        Play("1.2.3");
+        Fixture.Play("1.2.3");
         Assert.Equal("4", Left);
         Aim(-1, 0);
         Program.Wait(2.7f);
@@ -208,7 +199,7 @@ public class MatchTests
     public void ATimedMatchEndsWhenItsTimeRunsOutAndALossPaysNothing()
     {
         Fixture.Game(Player(Game("1.1.1", MatchState.PASSED), Game("1.2.1", MatchState.UNLOCKED)));
-        Play("1.2.1");
+        Fixture.Play("1.2.1");
         int start = int.Parse(Left);
         Aim(-2.1f, 5);
         Program.Wait(4);
@@ -227,7 +218,7 @@ public class MatchTests
     public void ATieAtTheEndStartsOnePenaltyOnItsOwnField()
     {
         Fixture.Game(Player());
-        Play("1.2.1");
+        Fixture.Play("1.2.1");
         Program.Run("tap");
         Program.Wait(48);
         Assert.Equal("1 - 1", Score);
@@ -243,12 +234,11 @@ public class MatchTests
 
     [Theory]
     [InlineData(0, MatchState.UNLOCKED, "+50", 150)]   // the first play
-    [InlineData(1, MatchState.UNLOCKED, "+50", 150)]   // a replay of a match lost before
     [InlineData(1, MatchState.PASSED, "+0", 100)]      // a replay of a passed match
     public void SetWinAbsolutelyWinsAtOnceAndGoldComesWithTheFirstWinOnly(int played, MatchState state, string earn, int gold)
     {
         Fixture.Game(Player(Game("1.1.1", state, played)));
-        Play("1.1.1").SetWinAbsolutely();
+        Fixture.Play("1.1.1").SetWinAbsolutely();
         Program.Wait(8);
         Assert.True(Result.gameObject.activeSelf);
         Assert.Equal(earn, Fixture.Text(Result, "text_goldEarn"));

@@ -78,6 +78,7 @@ public class MenuTests
 
         var toggles = (UIToggleElement[])Fixture.Field(Fixture.Field(levels, "difficultyGroup"), "toggles");
         toggles[1].Toggle.isOn = true;
+        Assert.Equal(new[] { "spr_off", "spr_on", "spr_off" }, toggles.Select(t => Sprite(t, "img_bg")));
         Assert.Equal(new[] { "80", "90" }, Texts("text_goldReward"));
         Assert.Equal(new[] { true, false }, Rows().Select(r => On(r, "btn_beginMatch")[0]));
         Assert.Equal(new[] { false, true }, Rows().Select(r => Shown(r, "obj_lock")));
@@ -106,6 +107,7 @@ public class MenuTests
         Assert.Equal(new[] { "Time Attack", "Village 2", "Require 1 goal(s)" }, Texts(preview, "text_gameMode", "text_matchName", "text_scoreRequire"));
         Assert.Equal("enemy_eagles", Sprite(preview, "img_oppFlag"));
         Assert.Equal(720, ((Image)Fixture.Field(preview, "img_previewMatch")).sprite.texture.width);
+        Assert.Empty(Object.FindObjectsOfType<Gameplay_Element>());
 
         preview.OnClick_Play();
         var dialog = Open<PopupOptions>();

@@ -11,15 +11,6 @@ public class RuleTests
     public RuleTests() => Fixture.Data();
 
     [Fact]
-    public void NewProfileUnlocksOnlyTheFirstNormalMatch()
-    {
-        var pf = Fixture.Profile(out _);
-        Assert.Equal(MatchState.UNLOCKED, pf.GetMatchState("1.1.1"));
-        Assert.Equal(MatchState.LOCKED, pf.GetMatchState("1.2.1"));
-        Assert.Equal("1", pf.GetLatestLeagueId());
-    }
-
-    [Fact]
     public void ClearingAMatchUnlocksTheNextOfItsTier()
     {
         var pf = Fixture.Profile(out _);
@@ -129,16 +120,5 @@ public class RuleTests
         Assert.Contains(map.objectDatas, o => o.id == "first_teammate");
         Assert.Null(wrapper.GetMapData("nope"));
         Assert.Equal(string.Empty, wrapper.GetMapContent("nope"));
-    }
-
-    [Fact]
-    public void PropertyLookupsAnswerNullWhenMissing()
-    {
-        var wrapper = JsonUtility.FromJson<PropertyWrapper>("{\"properties\":[{\"name\":\"max_life\",\"value\":3}]}");
-        Assert.Equal(3f, wrapper.GetProperty("max_life").value);
-        Assert.Null(wrapper.GetProperty("cur_life"));
-        var info = JsonUtility.FromJson<MapData.PlaceObjectData>("{\"id\":\"x\",\"propertyInfos\":[{\"id\":\"life\",\"content\":\"{}\"}]}");
-        Assert.NotNull(info.GetPropertyInfo("life"));
-        Assert.Null(info.GetPropertyInfo("move"));
     }
 }

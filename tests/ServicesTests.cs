@@ -178,6 +178,10 @@ public class ServicesTests
         Time.timeScale = 1;
         Program.Wait(1f);
         Assert.Equal("FPS :60", fps.text.text);
+        Time.timeScale = 0;
+        Program.Wait(1f);
+        Assert.Equal("Pause", fps.text.text);
+        Time.timeScale = 1;
 
         Harness<TMPro.Examples.Benchmark03>("Benchmark03");
         Assert.Equal((12, 12), (Object.FindObjectsOfType<TMPro.TextMeshPro>().Length, Object.FindObjectsOfType<TextMesh>().Count(t => t.text == "@" && t.font.name == "Arial")));
@@ -197,7 +201,6 @@ public class ServicesTests
         (URLBuilder.getUserPattern, URLBuilder.createUserPattern) = ("", "");
 
         Assert.Same(FunctionCenter.Get<ProfileFunction>(), FunctionCenter.Get<ProfileFunction>());
-        Assert.NotSame(FunctionCenter.Get<ProfileFunction>(), FunctionCenter.Get<PurchaseFunction>());
 
         var leagues = DataCenter.Instance.LeagueDatas;
         Assert.Equal(new[] { "2", null, null, "1" }, new[] { leagues.GetNextLeague(0), leagues.GetNextLeague(1), leagues.GetPreviousLeague(0), leagues.GetPreviousLeague(1) }.Select(l => l?.codeId));

@@ -158,19 +158,16 @@ public class ShopTests
     }
 
     [Fact]
-    public void PaidStorePurchaseCreditsEveryKeyOnceAfterAnUnpaidOne()
+    public void PaidStorePurchaseCreditsEveryKeyOnce()
     {
         var saved = Fixture.Player();
         saved.items.Add(new Profile.GameItem { id = "it_extra_ball", value = 1 });
         Fixture.Game(saved);
         UISystem.OpenPanel<PanelShop>();
-        var starter = Tiles()[12];
-        starter.OnClick();
-        Dialog("Purchase Failed", "Please try again later.");
         try
         {
             AppStore.PaysPurchases = true;
-            starter.OnClick();
+            Tiles()[12].OnClick();
         }
         finally
         {

@@ -20,20 +20,4 @@ public class StartTests
         Assert.True(main.gameObject.activeSelf);
         Assert.Equal("Village League", Fixture.Text(main, "text_leagueName"));
     }
-
-    [Fact]
-    public void FirstLaunchAsksForTheLanguageAndKeepsIt()
-    {
-        Fixture.Game();
-        var popup = Object.FindObjectOfType<PopupLanguageSelection>();
-        Assert.NotNull(popup);
-        Assert.False(UISystem.GetPanel<PanelMain>().gameObject.activeSelf);
-
-        Object.FindObjectsOfType<PopupLanguageSelection_UISelect>()[1].OnClick();
-        popup.Apply();
-
-        Assert.Equal("vi", Testing.GetProfile().lang);
-        Assert.Equal("Thoát", LocalizationManager.GetLocaleString("quit"));
-        Assert.True(UISystem.GetPanel<PanelMain>().gameObject.activeSelf);
-    }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Renders a match's map to a sprite: the map is loaded into the game field the way a match loads
-/// it, the preview camera renders it into a texture, and the field is hidden again.
+/// it, the preview camera renders it into a texture, and the field is hidden and cleared again.
 /// </summary>
 public class MapPreview : MonoBehaviour
 {
@@ -26,6 +26,7 @@ public class MapPreview : MonoBehaviour
         RenderTexture.active = null;
 
         field.SetFieldActive(false);
+        field.ClearMap();
         onPreview(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)));
     }
 }

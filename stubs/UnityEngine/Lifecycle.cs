@@ -41,7 +41,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, endOfFrame;
         internal int resumeFrame, eofFrame;
@@ -66,7 +65,7 @@ namespace UnityEngine
         internal static void Reset() { dt = 0; time = 0; unscaledTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f; fixedAccum = 0; inFixed = false; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -154,8 +153,6 @@ namespace UnityEngine
                      .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition);
             return messages[(type, name)] = m;
         }
-
-        internal static bool Has(Object target, string name) => Message(target.GetType(), name) != null;
 
         internal static object Send(Object target, string name, object arg = null)
         {
@@ -329,7 +326,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = mb, root = routine };
+            var co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);

@@ -50,10 +50,7 @@ namespace UnityEngine
     {
         // Seen from one side: collider is the other side's collider.
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
         internal ContactPoint2D[] contacts;
         public int GetContacts(ContactPoint2D[] results)
         {
@@ -102,8 +99,8 @@ namespace UnityEngine
                 else
                 {
                     var contact = new[] { new ContactPoint2D { point = point } };
-                    Deliver(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a, contacts = contact });
-                    Deliver(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b, contacts = contact });
+                    Deliver(a, "OnCollisionEnter2D", new Collision2D { collider = b, contacts = contact });
+                    Deliver(b, "OnCollisionEnter2D", new Collision2D { collider = a, contacts = contact });
                 }
             }
             return true;

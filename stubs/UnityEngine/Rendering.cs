@@ -37,7 +37,7 @@ namespace UnityEngine
         public void Render() { }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceCamera = 1 }
 
     public sealed class Canvas : Behaviour
     {
@@ -80,7 +80,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string m_Text;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text; }
         public string text => m_Text;
         public override string ToString() => m_Text;
@@ -117,7 +116,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleCenter = 4 }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
@@ -131,8 +130,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play() { }
         // Nothing is emitted here, so there are no live particles to clear.
         public void Clear() { }
     }
@@ -166,10 +164,9 @@ namespace UnityEngine
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool mute { get => m_Mute; set => m_Mute = value; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = m_Clip != null; if (isPlaying) Heard(m_Clip, m_Loop ? " (loop)" : ""); }
+        public void Play() { if (m_Clip != null) Heard(m_Clip, m_Loop ? " (loop)" : ""); }
         public void PlayOneShot(AudioClip clip) { if (clip != null) Heard(clip, ""); }
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
         void Heard(AudioClip c, string how) { if (!m_Mute && enabled && gameObject.activeInHierarchy) Console.WriteLine("[sound] " + c.name + how); }
     }
 }

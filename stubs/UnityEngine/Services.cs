@@ -108,7 +108,6 @@ namespace UnityEngine
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             task = Run(url, postData, headers);
         }
 
@@ -130,7 +129,6 @@ namespace UnityEngine
             catch (Exception e) { m_Error = e.Message; }
         }
 
-        public string url { get; }
         public bool isDone => task.IsCompleted;
         public float progress => isDone ? 1f : 0f;
         public string error => isDone ? m_Error : null;

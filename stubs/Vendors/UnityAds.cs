@@ -1,4 +1,5 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): an ad is always ready, and a shown video is watched to the end.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): an ad is ready unless the UNITYADS_READY setting is 0, and a
+// shown video is watched to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -16,7 +17,7 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady()
         {
-            return true;
+            return Environment.GetEnvironmentVariable("UNITYADS_READY") != "0";
         }
 
         public static void Show(string placementId, ShowOptions options)
