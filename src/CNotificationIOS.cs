@@ -6,6 +6,10 @@ using Unity.Notifications.iOS;
 
 public class CNotificationIOS : INotification
 {
+#if UNITY_IOS
+    AuthorizationRequest authorizationRequest;
+#endif
+
     #region Normal Method
 
     public void Init()
@@ -18,16 +22,9 @@ public class CNotificationIOS : INotification
         //Register NotificationSettings
         var authorizationOption = AuthorizationOption.Alert | AuthorizationOption.Badge;
 
-        //request authorization
-        using (var req = new AuthorizationRequest(authorizationOption, true))
-        {
-
-            while (!req.IsFinished)
-            {
-
-            }
-
-        }
+        //request authorization; it finishes on its own, so the main thread is not held for it
+        if (authorizationRequest == null)
+            authorizationRequest = new AuthorizationRequest(authorizationOption, true);
 
         //Schedule the notification
 
@@ -65,6 +62,7 @@ public class CNotificationIOS : INotification
     public void CancelAllNotification()
     {
 #if UNITY_IOS
+        iOSNotificationCenter.RemoveAllScheduledNotifications();
         iOSNotificationCenter.RemoveAllDeliveredNotifications();
 #endif
     }

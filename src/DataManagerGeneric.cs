@@ -33,7 +33,7 @@ public class DataManagerGeneric <T> : DataManager where T : Data
 	{
 		for (int i = 0; i < datas.Count; i++)
 		{
-			if(datas[i].codeId.Equals(id))
+			if(datas[i] != null && datas[i].codeId == id)
 				return datas[i];
 		}
 

@@ -78,6 +78,8 @@ public class TestPhysics : MonoBehaviour
         Vector3 vel = direction.up * speed;
         for (int i = 0; i < iterationTime; i++)
         {
+            // Held from here, as each nested run clears it when it ends.
+            isSimulated = true;
             ball.transform.position = startPoint.position;
             yield return new WaitForEndOfFrame();
             // Nesting the coroutine makes the runs happen one after another, each from the start

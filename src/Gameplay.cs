@@ -561,6 +561,7 @@ public class Gameplay : MonoBehaviour
     {
         if (obj.Equals("tutorial_0.3"))
         {
+            PopupTutorial.OnCompleteTutorial -= PopupTutorial_OnCompleteTutorial;
             UISystem.OpenPanel<PanelMain>();
 
             ProfileFunction profileFn = FunctionCenter.Get<ProfileFunction>();
@@ -1030,11 +1031,9 @@ public class Gameplay : MonoBehaviour
         if (ed != null)
         {
             StartCoroutine(PlayingEffect(ed));
+            ThirdPartySystem.Get<Analytics>().LogGameGraph(matchData.codeId, string.Format("use_{0}", itemData.codeId), 1);
             return true;
         }
-
-        // Only logged when no effect data is found for the item, and that case returns false.
-        ThirdPartySystem.Get<Analytics>().LogGameGraph(matchData.codeId, string.Format("use_{0}", itemData.codeId), 1);
 
         return false;
     }

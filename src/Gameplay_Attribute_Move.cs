@@ -29,7 +29,8 @@ public class Gameplay_Attribute_Move : Gameplay_Attribute
     {
         if (selfStart)
         {
-            originalPosition = this.transform.position;
+            // Local, as FixedUpdate moves the object by its local position.
+            originalPosition = this.transform.localPosition;
             // Progress 0.5 is the midpoint between fromPosition and toPosition, which is the
             // original position.
             progress = 0.5f;
@@ -53,7 +54,6 @@ public class Gameplay_Attribute_Move : Gameplay_Attribute
         moveAngle = result.GetProperty("move_angle").value + transform.localRotation.eulerAngles.z;
         moveSpeed = result.GetProperty("move_speed").value;
         moveDistance = result.GetProperty("move_distance").value;
-        // Uses local position here, whereas Start with selfStart uses world position.
         originalPosition = this.transform.localPosition;
         progress = 0.5f;
         float x = Mathf.Cos(Mathf.Deg2Rad * moveAngle) * moveDistance;

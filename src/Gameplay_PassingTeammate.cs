@@ -99,12 +99,11 @@ public class Gameplay_PassingTeammate : Gameplay_Teammate
 			}
 
             // With more than one candidate the current target is excluded so the marker changes;
-            // with one, the target stays as it was.
+            // with one, that one is the target.
             if (teammates.Count > 1)
-			{
                 teammates.Remove(selectedTeammate);
+            if (teammates.Count > 0)
                 selectedTeammate = teammates[Random.Range(0, teammates.Count)];
-			}
             target.position = selectedTeammate.transform.position;
             yield return new WaitForSeconds(retargetTime);
         }

@@ -141,7 +141,8 @@ public class GoogleAdmob : BaseThirdParty
 
     private void GA_Video_OnAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
     {
-       
+        // Asks again GA_reload seconds later, as the interstitial does.
+        Invoke("LoadVideoAds", GA_reload);
     }
 
     private void LoadVideoAds()

@@ -57,7 +57,9 @@ public class PopupItemQuickBuy : UIPopup
         }
         else
         {
-            // Unsubscribed in OnPreClose, so the wait for gold ends when this popup closes.
+            // Unsubscribed in OnPreClose, so the wait for gold ends when this popup closes; a second
+            // press waits only once.
+            Profile.OnProfileChanged -= OnProfileChanged;
             Profile.OnProfileChanged += OnProfileChanged;
             // Popup quickBuy
             quickBuy = UISystem.ShowPopup<PopupQuickBuy>();

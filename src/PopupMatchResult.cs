@@ -197,6 +197,7 @@ public class PopupMatchResult : UIPopup
         // The camera and the active target are reset, so the UI camera draws to the screen again.
         RenderTexture.active = null;
         cam.targetTexture = null;
+        Destroy(rdr);
 
         UISystem.EnableInteraction(true);
         UISystem.ShowPopup<PopupShareFacebook>().SharePicture(txt);

@@ -52,8 +52,10 @@ public class PopupOptions : UIPopup
         Close();
         if (onAccept != null)
         {
-            onAccept();
+            // Cleared before the call, so a callback that shows this popup again keeps its new one.
+            Action callback = onAccept;
             onAccept = null;
+            callback();
         }
     }
 
@@ -62,8 +64,9 @@ public class PopupOptions : UIPopup
         Close();
         if (onCancel != null)
         {
-            onCancel();
+            Action callback = onCancel;
             onCancel = null;
+            callback();
         }
     }
 }

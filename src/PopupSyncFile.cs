@@ -201,7 +201,7 @@ public class PopupSyncFile : MonoBehaviour
     {
         handle.SetMessage("Download map settings");
         handle.SetProgress(0);
-        handle.SetProgressMile(1, 1);
+        handle.SetProgressMile(2, 3);
         using (WWW w = new WWW(url_mapsettings))
         {
             while (!w.isDone)
@@ -221,7 +221,7 @@ public class PopupSyncFile : MonoBehaviour
     {
         handle.SetMessage("Download chap settings");
         handle.SetProgress(0);
-        handle.SetProgressMile(1, 1);
+        handle.SetProgressMile(1, 3);
         using (WWW w = new WWW(url_chapsettings))
         {
             while (!w.isDone)
@@ -241,7 +241,7 @@ public class PopupSyncFile : MonoBehaviour
     {
         handle.SetMessage("Download map contents");
         handle.SetProgress(0);
-        handle.SetProgressMile(1, 1);
+        handle.SetProgressMile(3, 3);
         using (WWW w = new WWW(url_mapcontents))
         {
             while (!w.isDone)

@@ -49,7 +49,7 @@ public class UIPopupTransition : MonoBehaviour
     {
         if (destroy)
         {
-            Destroy(popup);
+            Destroy(popup.gameObject);
         }
         else
         {

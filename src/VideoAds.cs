@@ -48,11 +48,11 @@ public class VideoAds : BaseThirdParty
     {
         if (admob.EnableVideo)
         {
-            return (Advertisement.isSupported && Advertisement.IsReady()) || admob.Video.IsLoaded();
+            return (Advertisement.isSupported && Advertisement.IsReady(zoneId)) || admob.Video.IsLoaded();
         }
         else
         {
-            return Advertisement.isSupported && Advertisement.IsReady();
+            return Advertisement.isSupported && Advertisement.IsReady(zoneId);
         }
 
     }
@@ -65,7 +65,7 @@ public class VideoAds : BaseThirdParty
         if (admob.EnableVideo)
         {
             // Unity Ads is tried first, and AdMob is used only when Unity Ads is not ready.
-            if (Advertisement.isSupported && Advertisement.IsReady())
+            if (Advertisement.isSupported && Advertisement.IsReady(zoneId))
             {
                 var options = new ShowOptions { resultCallback = HandleResultCallback };
                 Advertisement.Show(zoneId, options);
@@ -77,7 +77,7 @@ public class VideoAds : BaseThirdParty
         }
         else
         {
-            if (Advertisement.isSupported && Advertisement.IsReady())
+            if (Advertisement.isSupported && Advertisement.IsReady(zoneId))
             {
                 var options = new ShowOptions { resultCallback = HandleResultCallback };
                 Advertisement.Show(zoneId, options);

@@ -118,8 +118,15 @@ public class MatchActionTests
         Program.Wait(3);
         Assert.True(Frozen);
 
+        // Pressed twice, then given up: gold arriving later buys nothing.
         Slots[0].OnClick();
+        buy.Purchase();
+        buy.Purchase();
+        Object.FindObjectOfType<PopupQuickBuy>().Close();
         buy.CancelPurchase();
+        Testing.GetProfile().gold = 100;
+        Profile.OnProfileChanged?.Invoke();
+        Assert.Equal(100, Testing.GetProfile().gold);
         Program.Wait(3);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(Gameplay.GameplayState.PLAYING, gp.State);

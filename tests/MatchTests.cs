@@ -131,6 +131,17 @@ public class MatchTests
         Program.Run("tap");
         Program.Wait(2);
         Assert.IsNotType<Gameplay_PassingTeammate>(Holder);
+
+        // With the first teammate the only one to pass to, the pass goes to it.
+        Fixture.Game(Player());
+        Fixture.Play("1.2.2");
+        Aim(0, -1);
+        foreach (var rotate in Object.FindObjectsOfType<Gameplay_RotateTeammate>().Where(t => t.id == "rotate_teammate"))
+            rotate.gameObject.SetActive(false);
+        Program.Wait(1.5f);
+        Program.Run("tap");
+        Program.Wait(2);
+        Assert.IsType<Gameplay_FirstTeammate>(Holder);
     }
 
     [Fact]
@@ -160,6 +171,17 @@ public class MatchTests
         for (int i = 0; i < 90; i++, Program.Wait(Program.Frame))
             top = Math.Max(top, gp.FirstBall.GetComponent<Rigidbody2D>().velocity.magnitude);
         Assert.InRange(top, 9.9f, 10.1f);
+
+        // A mover that starts itself keeps to its place under a parent away from the origin.
+        var holder = new GameObject("Holder");
+        holder.transform.position = new Vector3(2, 3);
+        var move = new GameObject("Mover").AddComponent<Gameplay_Attribute_Move>();
+        move.transform.SetParent(holder.transform, false);
+        move.moveSpeed = 0.5f;
+        move.moveDistance = 1f;
+        SceneKit.Set(move, "selfStart", true);
+        Program.Wait(1);
+        Assert.InRange(Vector3.Distance(Vector3.zero, move.transform.localPosition), 0.5f, 1.05f);
     }
 
     [Theory]

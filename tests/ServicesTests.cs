@@ -220,7 +220,7 @@ public class ServicesTests
         var (leagues, matches) = (DataCenter.Instance.LeagueDatas, DataCenter.Instance.MatchDatas);
         Assert.Equal(new[] { "1.1.2", "2.1.1", null }, new[] { "1.2.1", "1.2.3", "2.2.3" }.Select(leagues.Old_GetNextMatch));
         Assert.Equal(new[] { "1.2.1", "2.1.3" }, new[] { "1.1.1", "1.2.3" }.Select(id => matches.GetNextMatch(matches.Get(id)).codeId));
-        Assert.Throws<ArgumentOutOfRangeException>(() => matches.GetNextMatch(matches.Get("2.2.3")));
+        Assert.Null(matches.GetNextMatch(matches.Get("2.2.3")));
 
         var pf = Fixture.Profile(out var profile);
         Assert.False(pf.HasUnlockLeague("2"));

@@ -129,6 +129,12 @@ namespace UnityEngine
         internal bool awoken, started, onEnabled;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.Stop(routine);
+        public void Invoke(string methodName, float time) => StartCoroutine(InvokeAfter(methodName, time));
+        IEnumerator InvokeAfter(string methodName, float time)
+        {
+            yield return new WaitForSeconds(time);
+            Engine.Send(this, methodName);
+        }
     }
 
     public class ScriptableObject : Object

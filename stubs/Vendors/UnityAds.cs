@@ -15,7 +15,7 @@ namespace UnityEngine.Advertisements
     {
         public static bool isSupported { get { return true; } }
 
-        public static bool IsReady()
+        public static bool IsReady(string placementId)
         {
             return Environment.GetEnvironmentVariable("UNITYADS_READY") != "0";
         }
