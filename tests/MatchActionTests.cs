@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 10 to 13 in a match as the player plays it: the item bar and its effects, pause, the
+/// A match as the player plays it: the item bar and its effects, pause, the
 /// result popup's actions and the video offers.
 /// </summary>
 public class MatchActionTests
@@ -136,7 +136,7 @@ public class MatchActionTests
     public void PauseMutesTheChannelsResumesAfterItsBannerRetriesAndQuits()
     {
         var p = Player(0);
-        // The free-item video offer on the retry is job 13's; its cooldown keeps it away here.
+        // The free-item video offer on the retry is tested on its own; its cooldown keeps it away here.
         p.nextFreeVideo = DateTime.Now.AddHours(1).Ticks;
         Fixture.Game(p);
         var gp = Fixture.Play("1.1.1");

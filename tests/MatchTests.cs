@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 8 and 9: a match played from the player with taps on the shipped maps, its rounds, modes,
+/// A match played from the player with taps on the shipped maps, its rounds, modes,
 /// penalty, result and rewards.
 /// </summary>
 public class MatchTests
@@ -16,7 +16,7 @@ public class MatchTests
         var p = Fixture.Player();
         p.name = "Lions";
         p.gold = 100;
-        // The free-item video offer on a replay is job 13's; its cooldown keeps it away here.
+        // The free-item video offer on a replay is tested on its own; its cooldown keeps it away here.
         p.nextFreeVideo = DateTime.Now.AddHours(1).Ticks;
         p.games.AddRange(games);
         return p;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 2 to 7 through the buttons' methods on the player's scene, then their rules.</summary>
+/// <summary>The menus through the buttons' methods on the player's scene, then their rules.</summary>
 public class MenuTests
 {
     /// <summary>Village 1 and 2 won (3 and 2 goals): hard, insane and the City League open.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, on the shipped data: unlocks, rewards, energy, next-match
+/// The rules the game rests on, on the shipped data: unlocks, rewards, energy, next-match
 /// navigation and the map content lookups.
 /// </summary>
 public class RuleTests

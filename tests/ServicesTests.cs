@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 18 to 27: ads, analytics, login data, cloud messaging, the test harness scenes, the library
+/// Ads, analytics, login data, cloud messaging, the test harness scenes, the library
 /// calls and the parts no code calls; then the rules they rest on.
 /// </summary>
 public class ServicesTests

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 14 to 17: the shop, purchases, quick buy, the energy refill and the loading overlay, in
+/// The shop, purchases, quick buy, the energy refill and the loading overlay, in
 /// the game scene on the shipped shop data; then the purchase rules they rest on.
 /// </summary>
 public class ShopTests

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: the start, from the bootstrap in the scene the player builds.</summary>
+/// <summary>The start, from the bootstrap in the scene the player builds.</summary>
 public class StartTests
 {
     [Fact]
