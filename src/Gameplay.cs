@@ -316,7 +316,7 @@ public class Gameplay : MonoBehaviour
         // reduce energy
         profileFunc.ReduceEnergy(1);
 
-        isFirstTimePlayMatch = profileFunc.IsFirstimePlayMatch(matchData.codeId);
+        isFirstTimePlayMatch = profileFunc.IsFirstTimePlayMatch(matchData.codeId);
         if (isFirstTimePlayMatch)
         {
             ThirdPartySystem.Get<Analytics>().LogGameGraph(matchData.codeId, "game_loaded_unique", 1);
@@ -545,7 +545,7 @@ public class Gameplay : MonoBehaviour
 
     private bool hasExtraChance;
 
-    public void EndRound(bool end, float delayTime = 0f)
+    public void EndRound(bool isSuccess, float delayTime = 0f)
     {
         outRule.ResetRule();
 
@@ -554,7 +554,7 @@ public class Gameplay : MonoBehaviour
         if (state == GameplayState.RESULT_ANIM) return;
         state = GameplayState.RESULT_ANIM;
 
-        StartCoroutine(EndRoundCour(end, delayTime));
+        StartCoroutine(EndRoundCour(isSuccess, delayTime));
     }
 
     private void PopupTutorial_OnCompleteTutorial(string obj)
@@ -670,15 +670,15 @@ public class Gameplay : MonoBehaviour
             Profile p = Testing.GetProfile();
             pf.Set(p);
 
-            FlagDataManager f = DataCenter.Instance.FlagDatas;
+            FlagDataManager flagDatas = DataCenter.Instance.FlagDatas;
             // show match result popup
             PopupMatchResult result = UISystem.ShowPopup<PopupMatchResult>();
             result.Show(isWin);
             result.ShowScore(myScore, oppScore);
             result.ShowMyTeamName(p.name);
             result.ShowOppTeamName(matchData.enemyId);
-            result.ShowMyTeamFlag(f.GetFlagSprite(p.flag, true));
-            result.ShowOppTeamFlag(f.GetEnemyFlag(matchData.enemyId, true));
+            result.ShowMyTeamFlag(flagDatas.GetFlagSprite(p.flag, true));
+            result.ShowOppTeamFlag(flagDatas.GetEnemyFlag(matchData.enemyId, true));
 
             // Gold is shown as earned only for a win on a first play or an unpassed replay.
             bool isFirstTimeWin = isWin && (isFirstTimePlayMatch || isReplayMatch);
@@ -771,15 +771,14 @@ public class Gameplay : MonoBehaviour
     public event Action EvtBeginTurn;
 
     /// <summary>
-    /// end is true for a player success: teammates cheer and enemies look sad. It also stops the
-    /// match timer.
+    /// On a player success teammates cheer and enemies look sad. It also stops the match timer.
     /// </summary>
-    private void AnimEvent(bool end)
+    private void AnimEvent(bool isSuccess)
     {
         isCountingTime = false;
 
         Gameplay_Teammate[] teammates = FindObjectsOfType<Gameplay_Teammate>();
-        if (end)
+        if (isSuccess)
         {
             for (int i = 0; i < teammates.Length; i++)
             {
@@ -799,7 +798,7 @@ public class Gameplay : MonoBehaviour
         }
 
         Gameplay_Enemy[] enemies = FindObjectsOfType<Gameplay_Enemy>();
-        if (end)
+        if (isSuccess)
         {
             for (int i = 0; i < enemies.Length; i++)
             {
@@ -817,7 +816,7 @@ public class Gameplay : MonoBehaviour
 
     #region End Round Function
 
-    private IEnumerator EndRoundCour(bool end, float delayTime)
+    private IEnumerator EndRoundCour(bool isSuccess, float delayTime)
     {
         // Physics is frozen while the round result plays out. It is turned back on at the end of
         // this routine, except when tutorial_0.3 exits early.
@@ -828,24 +827,24 @@ public class Gameplay : MonoBehaviour
             yield return new WaitForSecondsRealtime(delayTime);
         }
 
-        AnimEvent(end);
+        AnimEvent(isSuccess);
 
         if (EvtEndTurn != null)
         {
-            EvtEndTurn(end);
+            EvtEndTurn(isSuccess);
         }
 
-        if (end)
+        if (isSuccess)
         {
-            Gameplay_EventAnim_Goal ele = eventAnims.GetEvents<Gameplay_EventAnim_Goal>();
+            Gameplay_EventAnim_Goal goalAnim = eventAnims.GetEvents<Gameplay_EventAnim_Goal>();
 
             myScore++;
             gameplayUI.ShowScore(myScore, oppScore);
 
-            ele.SetScore(myScore, oppScore);
-            ele.Show();
+            goalAnim.SetScore(myScore, oppScore);
+            goalAnim.Show();
 
-            while (!ele.IsDone)
+            while (!goalAnim.IsDone)
             {
                 yield return null;
             }
@@ -854,10 +853,10 @@ public class Gameplay : MonoBehaviour
         }
         else
         {
-            Gameplay_EventAnim_Fail ele = eventAnims.GetEvents<Gameplay_EventAnim_Fail>();
-            ele.Show();
+            Gameplay_EventAnim_Fail failAnim = eventAnims.GetEvents<Gameplay_EventAnim_Fail>();
+            failAnim.Show();
 
-            while (!ele.IsDone)
+            while (!failAnim.IsDone)
             {
                 yield return null;
             }
@@ -1066,20 +1065,20 @@ public class Gameplay : MonoBehaviour
         Time.timeScale = savedTimeScale;
     }
 
-    public void AddExtraBall(int ball)
+    public void AddExtraBall(int count)
     {
         if (mode == GameplayMode.COUNTING)
         {
-            ballLeft += ball;
+            ballLeft += count;
             gameplayUI.ShowBallLeft(ballLeft, matchData.baseBall);
         }
     }
 
-    public void AddExtraTime(int second)
+    public void AddExtraTime(int seconds)
     {
         if (mode == GameplayMode.TIMED)
         {
-            time += second;
+            time += seconds;
             gameplayUI.ShowTimer((int)time, matchData.baseTimeLimit);
         }
     }

@@ -9,13 +9,13 @@ public class Gameplay_Attribute_AutoRotate : Gameplay_Attribute
 
     [SerializeField] Quaternion originalRot;
 
-    bool isFirstReset;
+    bool hasBeenReset;
     /// <summary>
     /// Sets up the rotator once if no reset has happened before Awake.
     /// </summary>
     private void Awake()
     {
-        if (!isFirstReset)
+        if (!hasBeenReset)
         {
             ResetAttribute();
         }
@@ -29,9 +29,9 @@ public class Gameplay_Attribute_AutoRotate : Gameplay_Attribute
 
     public override void ResetAttribute()
     {
-        if (!isFirstReset)
+        if (!hasBeenReset)
         {
-            isFirstReset = true;
+            hasBeenReset = true;
         }
         direction = 1;
         rotateAngle = 0;
@@ -51,8 +51,8 @@ public class Gameplay_Attribute_AutoRotate : Gameplay_Attribute
     protected override void OnInit(MapData.PlaceObjectData.PropertyInfo info)
     {
         PropertyWrapper result = JsonUtility.FromJson<PropertyWrapper>(info.content);
-        turnSpeed = result.GetProperty("turn_speed").value;
-        turnAngle = result.GetProperty("turn_angle").value;
+        turnSpeed = result.GetProperty(GameAttributeKey.TURN_SPEED).value;
+        turnAngle = result.GetProperty(GameAttributeKey.TURN_ANGLE).value;
         originalRot = rotator.rotation;
         SetEnable(false);
     }

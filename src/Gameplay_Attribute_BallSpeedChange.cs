@@ -11,7 +11,7 @@ public class Gameplay_Attribute_BallSpeedChange : Gameplay_Attribute
 
     protected override void OnInit(MapData.PlaceObjectData.PropertyInfo info)
     {
-        Property bounce = JsonUtility.FromJson<Property>(info.content);
-        ballSpeedChange = bounce.value;
+        Property speedChange = JsonUtility.FromJson<Property>(info.content);
+        ballSpeedChange = speedChange.value;
     }
 }

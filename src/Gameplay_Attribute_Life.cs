@@ -35,15 +35,15 @@ public class Gameplay_Attribute_Life : Gameplay_Attribute, BallInteraction
         else
         {
             // Reports the remaining fraction. For example, 2 of 4 life gives 0.5.
-            OnLifeLeft?.Invoke(currentLife * 1f / maxLife);
+            OnLifeLeft?.Invoke(currentLife / maxLife);
         }
     }
 
     protected override void OnInit(MapData.PlaceObjectData.PropertyInfo info)
     {
         PropertyWrapper result = JsonUtility.FromJson<PropertyWrapper>(info.content);
-        maxLife = result.GetProperty("max_life").value;
-        currentLife = result.GetProperty("cur_life").value;
+        maxLife = result.GetProperty(GameAttributeKey.MAX_LIFE).value;
+        currentLife = result.GetProperty(GameAttributeKey.CUR_LIFE).value;
         canInteract = true;
         UpdateVisual();
     }

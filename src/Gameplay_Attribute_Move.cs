@@ -51,9 +51,9 @@ public class Gameplay_Attribute_Move : Gameplay_Attribute
     {
         PropertyWrapper result = JsonUtility.FromJson<PropertyWrapper>(info.content);
         // The object's own z rotation is added, so the path turns with the placed object.
-        moveAngle = result.GetProperty("move_angle").value + transform.localRotation.eulerAngles.z;
-        moveSpeed = result.GetProperty("move_speed").value;
-        moveDistance = result.GetProperty("move_distance").value;
+        moveAngle = result.GetProperty(GameAttributeKey.MOVE_ANGLE).value + transform.localRotation.eulerAngles.z;
+        moveSpeed = result.GetProperty(GameAttributeKey.MOVE_SPEED).value;
+        moveDistance = result.GetProperty(GameAttributeKey.MOVE_DISTANCE).value;
         originalPosition = this.transform.localPosition;
         progress = 0.5f;
         float x = Mathf.Cos(Mathf.Deg2Rad * moveAngle) * moveDistance;

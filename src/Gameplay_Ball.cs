@@ -110,8 +110,8 @@ public class Gameplay_Ball : Gameplay_Element
         // Stopped balls ignore triggers. Only the first interaction that can interact gets to
         // bounce the ball.
         if (isBallStop) return;
-        var idea = collision.GetComponents<BallInteraction>();
-        foreach(var i in idea)
+        var interactions = collision.GetComponents<BallInteraction>();
+        foreach(var i in interactions)
         {
             if (i.CanInteract)
             {
@@ -121,18 +121,18 @@ public class Gameplay_Ball : Gameplay_Element
         }
      }
 
-    int curTime = 0;
-    int maxTime = 3;
+    int repeatHitCount = 0;
+    int maxRepeatHits = 3;
 
-    int elementId = 0;
+    int lastHitElementId = 0;
 
     float lastTimeCollide = 0f;
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
         if (isBallStop) return;
-        var idea = collision.collider.GetComponents<BallInteraction>();
-        foreach (var i in idea)
+        var interactions = collision.collider.GetComponents<BallInteraction>();
+        foreach (var i in interactions)
         {
             if (i.CanInteract)
             {
@@ -147,15 +147,15 @@ public class Gameplay_Ball : Gameplay_Element
             int id = e.GetInstanceID();
             // Counts repeated hits on the same element, at most one per 0.1 s, to detect a ball
             // stuck bouncing.
-            if(id==elementId)
+            if(id==lastHitElementId)
 			{
                 if(Time.time>lastTimeCollide+0.1f)
 				{
                     lastTimeCollide = Time.time;
-                    curTime++;
+                    repeatHitCount++;
                     // From the third repeat hit on, the velocity is turned 5 degrees toward the
                     // centre-line side (x below zero turns -5), which breaks the loop.
-                    if (curTime >= maxTime)
+                    if (repeatHitCount >= maxRepeatHits)
                     {
                         Vector2 vel = rigid2D.velocity;
                         Quaternion rot = Quaternion.identity;
@@ -169,8 +169,8 @@ public class Gameplay_Ball : Gameplay_Element
             }
             else
 			{
-                elementId = id;
-                curTime = 0;
+                lastHitElementId = id;
+                repeatHitCount = 0;
 			}
 		}
     }
@@ -183,6 +183,6 @@ public class Gameplay_Ball : Gameplay_Element
             ignorePhysicStep--;
             if (ignorePhysicStep <= 0) col2D.enabled = true;
         }
-        vel = (Vector2)(rigid2D.velocity);
+        vel = rigid2D.velocity;
     }
 }

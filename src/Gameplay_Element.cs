@@ -16,7 +16,6 @@ public class Gameplay_Element : MonoBehaviour
         transform.localPosition = obj.position;
         transform.localRotation = Quaternion.Euler(0, 0, obj.rotZ);
 
-        MapData.PlaceObjectData.PropertyInfo[] propsData = obj.propertyInfos;
         Gameplay_Attribute[] attributes = GetComponents<Gameplay_Attribute>();
         for (int i = 0; i < attributes.Length; i++)
         {

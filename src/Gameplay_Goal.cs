@@ -9,9 +9,9 @@ public class Gameplay_Goal : MonoBehaviour, BallInteraction
 
     public void Bounce(Gameplay_Ball ball)
     {
-        var ga = FindObjectOfType<Gameplay>();
-        ga.RemoveBall(ball);
-        ga.ModifyWaitBall(-1);
-        ga.EndRound(true, 0);
+        var gameplay = FindObjectOfType<Gameplay>();
+        gameplay.RemoveBall(ball);
+        gameplay.ModifyWaitBall(-1);
+        gameplay.EndRound(true, 0);
     }
 }

@@ -9,9 +9,9 @@ public class Gameplay_OutOfLine : MonoBehaviour, BallInteraction
 
     public void Bounce(Gameplay_Ball ball)
     {
-        var gm = FindObjectOfType<Gameplay>();
-        gm.RemoveBall(ball);
-        gm.EndRound(false, 0);
-        gm.ModifyWaitBall(-1);
+        var gameplay = FindObjectOfType<Gameplay>();
+        gameplay.RemoveBall(ball);
+        gameplay.EndRound(false, 0);
+        gameplay.ModifyWaitBall(-1);
     }
 }

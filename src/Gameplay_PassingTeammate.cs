@@ -34,9 +34,8 @@ public class Gameplay_PassingTeammate : Gameplay_Teammate
 	{
         anim.SetTrigger("shoot");
 
-        var b = ball.sr;
         // Raised while in flight so the ball draws above the players; lowered again on arrival.
-        b.sortingOrder += 5;
+        ball.sr.sortingOrder += 5;
 
         yield return null;
 		float animTime = anim.GetCurrentAnimatorStateInfo(0).length - Time.deltaTime;
@@ -69,8 +68,7 @@ public class Gameplay_PassingTeammate : Gameplay_Teammate
 		}
 
 
-        var d = ball.sr;
-        d.sortingOrder -= 5;
+        ball.sr.sortingOrder -= 5;
         // The receiver's Bounce handles the catch; a passing teammate starts its own ReceiveBall
         // from there.
         targetTeammate.Bounce(ball);
@@ -152,8 +150,7 @@ public class Gameplay_PassingTeammate : Gameplay_Teammate
     IEnumerator ReceiveBall(Gameplay_Ball ball)
     {
         ball.StopBall();
-        var b = ball.sr;
-        b.sortingOrder += 5;
+        ball.sr.sortingOrder += 5;
         Vector3 receivePosition = tf_receivePosition.position;
         Vector3 pos = ball.transform.position;
         anim.SetTrigger("receive_ball");

@@ -98,12 +98,12 @@ public class LeagueDataManager : DataManagerGeneric<LeagueData>
     /// Expects "chapter.level.difficulty" with 1-based numbers; e.g. "2.3.1" gives 2, 3, 1. A
     /// malformed id throws.
     /// </summary>
-    void ParseMatchId(string matchId, out int chap, out int level, out int difficult)
+    void ParseMatchId(string matchId, out int chap, out int level, out int difficulty)
     {
         string[] splitId = matchId.Split('.');
         chap = int.Parse(splitId[0]);
         level = int.Parse(splitId[1]);
-        difficult = int.Parse(splitId[2]);
+        difficulty = int.Parse(splitId[2]);
     }
 
     /// <summary>
@@ -111,8 +111,8 @@ public class LeagueDataManager : DataManagerGeneric<LeagueData>
     /// </summary>
     public string GetNextMatch(string current_match)
     {
-        int chap, level, difficult;
-        ParseMatchId(current_match, out chap, out level, out difficult);
+        int chap, level, difficulty;
+        ParseMatchId(current_match, out chap, out level, out difficulty);
         int chapIndex = chap - 1;
         int levelIndex = level - 1;
         LeagueDataManager ldm = DataCenter.Instance.LeagueDatas;
@@ -127,7 +127,7 @@ public class LeagueDataManager : DataManagerGeneric<LeagueData>
         {
             return current_match;
         }
-        switch (difficult)
+        switch (difficulty)
         {
             case 1:
                 if (levelIndex >= ld.normalMatches.Count - 1)

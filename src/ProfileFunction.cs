@@ -125,8 +125,8 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
     /// </summary>
     private void UnlockNextMatch(string gameId)
     {
-        ParseMatchId(gameId, out int chap, out int level, out int difficult);
-        Debug.LogFormat("Unlock next match {0},{1},{2}", chap, level, difficult);
+        ParseMatchId(gameId, out int chap, out int level, out int difficulty);
+        Debug.LogFormat("Unlock next match {0},{1},{2}", chap, level, difficulty);
 
         int chapIndex = chap - 1;
         int levelIndex = level - 1;
@@ -149,7 +149,7 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
             return;
         }
 
-        switch (difficult)
+        switch (difficulty)
         {
             case 1:
                 Debug.Log("this is normal map?");
@@ -229,13 +229,13 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
         asset.games.Add(unlockData);
     }
 
-    private void ParseMatchId(string matchId, out int chap, out int level, out int difficult)
+    private void ParseMatchId(string matchId, out int chap, out int level, out int difficulty)
     {
         // Throws if the id has fewer than three dot-separated parts or a part is not an integer.
         string[] splitData = matchId.Split('.');
         chap = int.Parse(splitData[0]);
         level = int.Parse(splitData[1]);
-        difficult = int.Parse(splitData[2]);
+        difficulty = int.Parse(splitData[2]);
     }
 
     public int GetMatchScore(string gameId)
@@ -265,7 +265,7 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
     /// True also for ids with no entry at all, since only an entry with playTime above 0 returns
     /// false.
     /// </summary>
-    public bool IsFirstimePlayMatch(string gameId)
+    public bool IsFirstTimePlayMatch(string gameId)
     {
         for (int i = 0; i < asset.games.Count; i++)
         {
@@ -299,7 +299,7 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
         else
         {
             // Declining puts the next prompt 1500 seconds, that is 25 minutes, later.
-            asset.nextRatePopup = System.DateTime.Now.AddSeconds(1500).Ticks;
+            asset.nextRatePopup = System.DateTime.Now.AddSeconds(ProfileConst.RATE_REFRESH_TIME).Ticks;
         }
     }
 
@@ -371,7 +371,7 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
         asset.energy = asset.energy < 0 ? 0 : asset.energy;
         if (asset.nextEnergyTime == 0)
         {
-            asset.nextEnergyTime = System.DateTime.Now.AddSeconds(900).Ticks;
+            asset.nextEnergyTime = System.DateTime.Now.AddSeconds(ProfileConst.ENERGY_REFRESH_SEC).Ticks;
         }
     }
 
@@ -382,10 +382,10 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
     public List<string> GetUnlockedCup()
     {
         List<string> cupUnlocks = new List<string>();
-        LeagueDataManager leagueData = DataCenter.Instance.LeagueDatas;
-        for (int i = 0; i < leagueData.Datas.Count; i++)
+        LeagueDataManager leagueDataManager = DataCenter.Instance.LeagueDatas;
+        for (int i = 0; i < leagueDataManager.Datas.Count; i++)
         {
-            LeagueData data = leagueData.Datas[i];
+            LeagueData data = leagueDataManager.Datas[i];
             if (data.isUnlock && GetMatchState(data.normalMatches[data.normalMatches.Count - 1].codeId).Equals(MatchState.PASSED))
             {
                 cupUnlocks.Add(data.codeId);
@@ -412,10 +412,10 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
     public bool IsThisMatchEndOfLeague(string matchId)
     {
         Debug.Log("hi");
-        LeagueDataManager leagueData = DataCenter.Instance.LeagueDatas;
-        for (int i = 0; i < leagueData.Datas.Count; i++)
+        LeagueDataManager leagueDataManager = DataCenter.Instance.LeagueDatas;
+        for (int i = 0; i < leagueDataManager.Datas.Count; i++)
         {
-            LeagueData data = leagueData.Datas[i];
+            LeagueData data = leagueDataManager.Datas[i];
             if (data.isUnlock && data.normalMatches[data.normalMatches.Count - 1].codeId.Equals(matchId))
             {
                 Debug.Log(data.codeId);
@@ -431,12 +431,12 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
     /// </summary>
     public void GainEnergy(int energyAmount)
     {
-        if(asset.energy < 10)
+        if(asset.energy < ProfileConst.MAX_ENERGY)
         {
             asset.energy += energyAmount;
         }
 
-        if(asset.energy>=10)
+        if(asset.energy>=ProfileConst.MAX_ENERGY)
         {
             asset.nextEnergyTime = 0;
         }
@@ -444,16 +444,16 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
 
     public void FillEnergy()
     {
-        if (asset.energy < 10)
+        if (asset.energy < ProfileConst.MAX_ENERGY)
         {
-            asset.energy = 10;
+            asset.energy = ProfileConst.MAX_ENERGY;
             asset.nextEnergyTime = 0;
         }
     }
 
     public bool CanShowEnergyWaitPopup()
     {
-        return asset.energy < 10;
+        return asset.energy < ProfileConst.MAX_ENERGY;
     }
 
     public bool CanShowFreeVideo()
@@ -477,7 +477,7 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
 
     public bool CheckEnergyTick()
     {
-        if(asset.energy >= 10)
+        if(asset.energy >= ProfileConst.MAX_ENERGY)
         {
             asset.nextEnergyTime = 0;
             return false;
@@ -496,12 +496,12 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
             {
                 isChange = true;
                 asset.energy++;
-                if (asset.energy >= 10)
+                if (asset.energy >= ProfileConst.MAX_ENERGY)
                 {
                     asset.nextEnergyTime = 0;
                     break;
                 }
-                asset.nextEnergyTime = new System.DateTime(asset.nextEnergyTime).AddSeconds(900).Ticks;
+                asset.nextEnergyTime = new System.DateTime(asset.nextEnergyTime).AddSeconds(ProfileConst.ENERGY_REFRESH_SEC).Ticks;
             }
 
             return isChange;
@@ -561,13 +561,13 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
 
     public void UnlockAllLevels()
     {
-        LeagueDataManager leagueData = DataCenter.Instance.LeagueDatas;
+        LeagueDataManager leagueDataManager = DataCenter.Instance.LeagueDatas;
         // Replaces all progress: every match becomes UNLOCKED with score 10, and earlier PASSED
         // states and scores are lost.
         asset.games.Clear();
-        for (int i = 0; i < leagueData.Datas.Count; i++)
+        for (int i = 0; i < leagueDataManager.Datas.Count; i++)
         {
-            LeagueData data = leagueData.Datas[i];
+            LeagueData data = leagueDataManager.Datas[i];
 
             for (int j = 0; j < data.matches.Count; j++)
             {
@@ -584,8 +584,8 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
 
     public void UnlockFirstAll10Levels()
     {
-        LeagueDataManager leagueData = DataCenter.Instance.LeagueDatas;
-        LeagueData data = leagueData.Datas[0];
+        LeagueDataManager leagueDataManager = DataCenter.Instance.LeagueDatas;
+        LeagueData data = leagueDataManager.Datas[0];
 
         for (int i = 0; i < data.normalMatches.Count; i++)
         {
@@ -672,15 +672,15 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
     public string GetLatestLeagueId()
     {
         string result = null;
-        LeagueDataManager leagueData = DataCenter.Instance.LeagueDatas;
-        for (int i = 0; i < leagueData.Datas.Count; i++)
+        LeagueDataManager leagueDataManager = DataCenter.Instance.LeagueDatas;
+        for (int i = 0; i < leagueDataManager.Datas.Count; i++)
         {
-            LeagueData leData = leagueData.Datas[i];
-            for (int j = 0; j < leData.normalMatches.Count; j++)
+            LeagueData leagueData = leagueDataManager.Datas[i];
+            for (int j = 0; j < leagueData.normalMatches.Count; j++)
             {
-                if (GetMatchState(leData.normalMatches[j].codeId) != MatchState.LOCKED)
+                if (GetMatchState(leagueData.normalMatches[j].codeId) != MatchState.LOCKED)
                 {
-                    result = leData.codeId;
+                    result = leagueData.codeId;
                     break;
                 }
             }
@@ -688,7 +688,7 @@ public class ProfileFunction : BaseFunctionalGeneric<Profile>
 
         if (result == null)
         {
-            result = leagueData.Datas[0].codeId;
+            result = leagueDataManager.Datas[0].codeId;
         }
         return result;
     }
