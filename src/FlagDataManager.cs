@@ -31,7 +31,7 @@ public class FlagDataManager : DataManager
     /// Matches sprite asset names exactly; with alwaysReturnValue a miss returns the first flag,
     /// which needs a non-empty list.
     /// </summary>
-    public Sprite GetLeagueFlags(string id, bool alwaysReturnValue = false)
+    public Sprite GetLeagueFlag(string id, bool alwaysReturnValue = false)
     {
         for (int i = 0; i < leagueFlags.Count ; i++)
         {
@@ -157,9 +157,7 @@ public class SpriteAtlasManager
     /// </summary>
     public int IndexOf(string id)
     {
-        int index = -1;
-        index = ids.IndexOf(id);
-        return index;
+        return ids.IndexOf(id);
     }
 
     public string GetIdAt(int index)

@@ -32,8 +32,7 @@ public class MapContentWrapper
         {
             if (datas[i].id.Equals(id))
             {
-                var use = JsonUtility.FromJson<MapData>(datas[i].content);
-                return use;
+                return JsonUtility.FromJson<MapData>(datas[i].content);
             }
         }
         return null;

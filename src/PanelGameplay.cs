@@ -212,10 +212,10 @@ public class PanelGameplay : UIPanel, IGameplayUI
         this.isTutorialMode = isTutorialMode;
         if (isTutorialMode)
         {
-            var loginState = SingletonSystem<LoginSystem>.Instance.login;
-            if (loginState.HasCountryCode)
+            var login = SingletonSystem<LoginSystem>.Instance.login;
+            if (login.HasCountryCode)
             {
-                ShowMyFlag(DataCenter.Instance.FlagDatas.GetFlagSprite(loginState._countrycode));
+                ShowMyFlag(DataCenter.Instance.FlagDatas.GetFlagSprite(login._countrycode));
             }
             else
             {

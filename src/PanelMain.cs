@@ -86,7 +86,7 @@ public class PanelMain : UIPanel
         // These handlers are on static events and are removed in OnPreClose.
         PopupTutorial.OnCompleteTutorial += PopupTutorial_OnCompleteTutorial;
         PopupTutorial.OnClearTutorialCondition += PopupTutorial_OnClearTutorialCondition;
-        var t = UISystem.ShowPopup<PopupTutorial>();
+        var tutorialPopup = UISystem.ShowPopup<PopupTutorial>();
 
         ProfileFunction pf = FunctionCenter.Get<ProfileFunction>();
         pf.Set(Testing.GetProfile());
@@ -94,7 +94,7 @@ public class PanelMain : UIPanel
         // tutorial is skipped.
         if (pf.CanShowTutorial("tutorial_0.0"))
         {
-            t.LoadTutorial("tutorial_0.0");
+            tutorialPopup.LoadTutorial("tutorial_0.0");
             var matchData = DataCenter.Instance.MatchDatas.Get("tutorial");
             Debug.LogError(matchData == null);
             if (matchData != null)
@@ -104,7 +104,7 @@ public class PanelMain : UIPanel
             }
         }
         
-        t.LoadTutorial("tutorial_1.1");
+        tutorialPopup.LoadTutorial("tutorial_1.1");
 
     }
 
@@ -142,9 +142,9 @@ public class PanelMain : UIPanel
         ProfileFunction pf = FunctionCenter.Get<ProfileFunction>();
         pf.Set(Testing.GetProfile());
 
-        Sprite fallback = DataCenter.Instance.FlagDatas.GetLeagueFlags(leagueData.leagueIcon, true);
+        Sprite leagueIcon = DataCenter.Instance.FlagDatas.GetLeagueFlag(leagueData.leagueIcon, true);
         ShowLeagueName(leagueData.leagueName);
-        ShowLeagueIcon(fallback, leagueData.isUnlock);
+        ShowLeagueIcon(leagueIcon, leagueData.isUnlock);
         button_league.interactable = leagueData.isUnlock;
 
         // A difficulty unlocks when its first match is not LOCKED, so each difficulty list needs

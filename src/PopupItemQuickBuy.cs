@@ -15,28 +15,28 @@ public class PopupItemQuickBuy : UIPopup
     [SerializeField] private TextMeshProUGUI text_price;
     Action OnPurchaseCompleted;
     Action OnPurchaseCancel;
-    GameItemData it;
+    GameItemData itemData;
     
     PopupQuickBuy quickBuy;
 
-    public void Show(GameItemData it, Action OnPurchaseCompleted, Action OnPurchaseCancel)
+    public void Show(GameItemData itemData, Action OnPurchaseCompleted, Action OnPurchaseCancel)
     {
         this.OnPurchaseCompleted = OnPurchaseCompleted;
         this.OnPurchaseCancel = OnPurchaseCancel;
-        this.it = it;
-        ShowInfo(it);
+        this.itemData = itemData;
+        ShowInfo(itemData);
     }
 
-    private void ShowInfo(GameItemData it)
+    private void ShowInfo(GameItemData itemData)
     {
-        img_itemIcon.sprite = it.icon;
+        img_itemIcon.sprite = itemData.icon;
         Profile profile = Testing.GetProfile();
         // The owned gold turns red when it is below the price, e.g. "50/<color=red>30</color>".
-        if (profile.gold >= it.goldPrice)
-            text_price.text = string.Format("{0}/{1}", it.goldPrice, profile.gold);
+        if (profile.gold >= itemData.goldPrice)
+            text_price.text = string.Format("{0}/{1}", itemData.goldPrice, profile.gold);
         else
-            text_price.text = string.Format("{0}/<color=red>{1}</color>", it.goldPrice, profile.gold);
-        text_desc.text = string.Format(descFormat, it.itemName);
+            text_price.text = string.Format("{0}/<color=red>{1}</color>", itemData.goldPrice, profile.gold);
+        text_desc.text = string.Format(descFormat, itemData.itemName);
     }
 
     public void Purchase()
@@ -45,10 +45,10 @@ public class PopupItemQuickBuy : UIPopup
         Profile profile = Testing.GetProfile();
         pf.Set(profile);
 
-        if (profile.gold >= it.goldPrice)
+        if (profile.gold >= itemData.goldPrice)
         {
             // Buy and close
-            profile.gold -= it.goldPrice;
+            profile.gold -= itemData.goldPrice;
             pf.Done();
             if (OnPurchaseCompleted != null)
                 OnPurchaseCompleted();
@@ -84,17 +84,17 @@ public class PopupItemQuickBuy : UIPopup
         Profile profile = Testing.GetProfile();
         pf.Set(profile);
 
-        if (profile.gold >= it.goldPrice)
-            text_price.text = string.Format("{0}/{1}", it.goldPrice, profile.gold);
+        if (profile.gold >= itemData.goldPrice)
+            text_price.text = string.Format("{0}/{1}", itemData.goldPrice, profile.gold);
         else
-            text_price.text = string.Format("{0}/<color=red>{1}</color>", it.goldPrice, profile.gold);
+            text_price.text = string.Format("{0}/<color=red>{1}</color>", itemData.goldPrice, profile.gold);
 
         // Deducts as soon as any profile change brings gold up to the price, then closes the
         // quick-buy and this popup.
-        if (profile.gold >= it.goldPrice)
+        if (profile.gold >= itemData.goldPrice)
         {
             // Show stuff and close
-            profile.gold -= it.goldPrice;
+            profile.gold -= itemData.goldPrice;
             pf.Done();
             if (OnPurchaseCompleted != null)
                 OnPurchaseCompleted();

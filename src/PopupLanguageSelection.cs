@@ -91,8 +91,7 @@ public class PopupLanguageSelection : UIPopup
     {
         GameObject obj = Instantiate(obj_uiElement, contentRect);
         obj.SetActiveSelf(true);
-        var uiselect = obj.GetComponent<PopupLanguageSelection_UISelect>();
-        return uiselect;
+        return obj.GetComponent<PopupLanguageSelection_UISelect>();
     }
 
     public void OnClick(PopupLanguageSelection_UISelect uiElement)

@@ -176,31 +176,31 @@ public class PopupMatchResult : UIPopup
     {
         // The screenshot uses a new texture the size of the screen rather than the serialized rdr
         // field.
-        RenderTexture rdr = new RenderTexture(Screen.width, Screen.height, 24);
+        RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 24);
 
         UISystem.EnableInteraction(false);
         // Waits a frame after blocking input before it renders the UI camera.
         yield return null;
 
-        Camera cam = UISystem.UICamera;
+        Camera uiCamera = UISystem.UICamera;
 
-        RenderTexture.active = rdr;
-        cam.targetTexture = rdr;
-        cam.Render();
-        Texture2D txt = new Texture2D(Screen.width, Screen.height);
-        txt.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-        txt.Apply();
+        RenderTexture.active = renderTexture;
+        uiCamera.targetTexture = renderTexture;
+        uiCamera.Render();
+        Texture2D screenshot = new Texture2D(Screen.width, Screen.height);
+        screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        screenshot.Apply();
 
 
         yield return null;
 
         // The camera and the active target are reset, so the UI camera draws to the screen again.
         RenderTexture.active = null;
-        cam.targetTexture = null;
-        Destroy(rdr);
+        uiCamera.targetTexture = null;
+        Destroy(renderTexture);
 
         UISystem.EnableInteraction(true);
-        UISystem.ShowPopup<PopupShareFacebook>().SharePicture(txt);
+        UISystem.ShowPopup<PopupShareFacebook>().SharePicture(screenshot);
     }
 
     private void PopupTutorial_OnCompleteTutorial(string obj)

@@ -112,7 +112,7 @@ public class PopupSelectLevel : UIPopup
         var function = FunctionCenter.Get<ProfileFunction>();
         function.Set(Testing.GetProfile());
         
-        var leagueIcon = DataCenter.Instance.FlagDatas.GetLeagueFlags(league.leagueIcon, true);
+        var leagueIcon = DataCenter.Instance.FlagDatas.GetLeagueFlag(league.leagueIcon, true);
 
         ShowLeagueName(league.leagueName);
         ShowLeagueIcon(leagueIcon);
@@ -162,22 +162,22 @@ public class PopupSelectLevel : UIPopup
         {
             var state = pf.GetMatchState(matches[i].codeId);
 
-            var tmp = pool.GetInstance();
-            tmp.SetMatchName(matches[i].matchName);
-            tmp.SetGoldReward(matches[i].goldReward);
+            var matchInfo = pool.GetInstance();
+            matchInfo.SetMatchName(matches[i].matchName);
+            matchInfo.SetGoldReward(matches[i].goldReward);
 
-            tmp.SetMatchData(matches[i].id);
-            tmp.SetMatchState(state);
-            tmp.SetMyFlag(myFlag);
-            tmp.SetOppFlag(flagDM.GetEnemyFlag(matches[i].enemyId, true));
-            tmp.SetDifficulty(difficulty);
+            matchInfo.SetMatchData(matches[i].id);
+            matchInfo.SetMatchState(state);
+            matchInfo.SetMyFlag(myFlag);
+            matchInfo.SetOppFlag(flagDM.GetEnemyFlag(matches[i].enemyId, true));
+            matchInfo.SetDifficulty(difficulty);
 
             // Scores are shown only for passed matches, as the player's score against the match's
             // base score.
             if (state == MatchState.PASSED)
             {
                 var matchScore = pf.GetMatchScore(matches[i].codeId);
-                tmp.SetScore(matchScore, matches[i].baseScore);
+                matchInfo.SetScore(matchScore, matches[i].baseScore);
             }
         }
         pf.Done();

@@ -76,7 +76,7 @@ public class PopupSelectLevel_MatchInfo : MonoBehaviour {
 
 
     public void SetGoldReward(int goldReward) {
-        text_goldReward.text = (goldReward).ToString();
+        text_goldReward.text = goldReward.ToString();
     }
 
     /// <summary>

@@ -114,7 +114,7 @@ public class PopupSyncFile : MonoBehaviour
         StartCoroutine(HandleFakeSync());
     }
 
-    private void FakeSync1() {
+    private void FakeSyncImmediately() {
         syncDone = false;
         mapSettings = text_mapSettings.text;
         chapSettings = text_chapSettings.text;
@@ -274,7 +274,7 @@ public class PopupSyncFile : MonoBehaviour
     private void HandleChapSettings()
     {
         leagueDataManager = Create<LeagueDataManager>();
-        var leagueData = new System.Collections.Generic.List<LeagueData>();
+        var leagues = new System.Collections.Generic.List<LeagueData>();
 
         // The first two non-empty rows are headers. Each row is code,name,icon,unlock flag, and an
         // unlock value of 1 means unlocked.
@@ -284,14 +284,14 @@ public class PopupSyncFile : MonoBehaviour
         {
             var league = Create<LeagueData>();
             var details = chapSettingsStr[i].Split(new char[] { ',' });
-            league.codeId = string.Empty + details[0];
-            league.leagueName = string.Empty + details[1];
-            league.leagueIcon = string.Empty + details[2];
+            league.codeId = details[0];
+            league.leagueName = details[1];
+            league.leagueIcon = details[2];
             league.isUnlock = int.Parse(details[3]) == 1;
-            leagueData.Add(league);
+            leagues.Add(league);
         }
 
-        leagueDataManager.Datas = leagueData;
+        leagueDataManager.Datas = leagues;
     }
     private void HandleMapSettings()
     {

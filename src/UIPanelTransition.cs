@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class UIPanelTransition : MonoBehaviour
 {
-    public delegate void OnPanelTransistionComplete(UIPanel current);
+    public delegate void OnPanelTransitionComplete(UIPanel current);
 
-    OnPanelTransistionComplete panelTransistionCompleteCb;
+    OnPanelTransitionComplete panelTransitionCompleteCb;
 
-    public void SetPanelTransitionCompleteCallback(OnPanelTransistionComplete callback)
+    public void SetPanelTransitionCompleteCallback(OnPanelTransitionComplete callback)
     {
-        panelTransistionCompleteCb = callback;
+        panelTransitionCompleteCb = callback;
     }
 
     /// <summary>
@@ -48,9 +48,9 @@ public class UIPanelTransition : MonoBehaviour
         }
 
         // Called even when to is null, so the callback must accept null.
-        if (panelTransistionCompleteCb != null)
+        if (panelTransitionCompleteCb != null)
         {
-            panelTransistionCompleteCb(to);
+            panelTransitionCompleteCb(to);
         }
     }    
 }
