@@ -12,15 +12,15 @@ public class TestServerRequest : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        System.Collections.Generic.Dictionary<string, string> dicts = new System.Collections.Generic.Dictionary<string, string>();
-        dicts.Add("Content-Type", "application/json");
-        info info = new info();
+        System.Collections.Generic.Dictionary<string, string> headers = new System.Collections.Generic.Dictionary<string, string>();
+        headers.Add("Content-Type", "application/json");
+        DeviceInfo info = new DeviceInfo();
         info.id = "device0032323";
 
         string json = JsonUtility.ToJson(info);
         byte[] bin = System.Text.Encoding.UTF8.GetBytes(json);
 
-        using (WWW w = new WWW(url, bin, dicts))
+        using (WWW w = new WWW(url, bin, headers))
         {
             yield return w;
             if (!string.IsNullOrEmpty(w.error))
@@ -118,7 +118,7 @@ public class TestPhysics : MonoBehaviour
 }
 
 [System.Serializable]
-public class info
+public class DeviceInfo
 {
     public string id;
 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class FPS : MonoBehaviour
 {
-    float count;
+    float fps;
     public Text text;
     private string label = string.Empty;
     IEnumerator Start()
@@ -20,8 +20,8 @@ public class FPS : MonoBehaviour
             {
                 // Reads unscaledDeltaTime after a short wait; a 0.02 s frame shows "FPS :50".
                 yield return new WaitForSecondsRealtime(0.1f);
-                count = (1 / Time.unscaledDeltaTime);
-                text.text = "FPS :" + Mathf.Round(count);
+                fps = (1 / Time.unscaledDeltaTime);
+                text.text = "FPS :" + Mathf.Round(fps);
             }
             else
             {

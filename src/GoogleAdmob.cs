@@ -147,11 +147,8 @@ public class GoogleAdmob : BaseThirdParty
 
     private void LoadVideoAds()
     {
-        string id = null;
-        id = AndroidVideoId;
-
         AdRequest request = new AdRequest.Builder().Build();
-        GA_Video.LoadAd(request, id);
+        GA_Video.LoadAd(request, AndroidVideoId);
     }
 
     private void GA_Iad_OnAdOpening(object sender, EventArgs e)

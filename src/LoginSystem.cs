@@ -92,7 +92,7 @@ public class LoginSystem : SingletonSystem<LoginSystem>
     /// <summary>
     /// An account whose login type is null or empty counts as old.
     /// </summary>
-    public bool isOldUer(AccountInfo _accountInfo)
+    public bool isOldUser(AccountInfo _accountInfo)
     {
         return string.IsNullOrEmpty(_accountInfo.type);
     }

@@ -71,9 +71,9 @@ public class TestUIFunction : MonoBehaviour
         DataCenter.SetInstance(datacenter);
         previewMatch.Init(Camera.main);
 
-        var GameItemList = new Dictionary<string, int>();
+        var gameItems = new Dictionary<string, int>();
 
-        GameItemList.Add("it_blizzard", 10);
-        GameItemList.Add("it_torch", 10);
+        gameItems.Add("it_blizzard", 10);
+        gameItems.Add("it_torch", 10);
     }
 }

@@ -113,7 +113,7 @@ public class ServicesTests
         login = SingletonSystem<LoginSystem>.Instance;
         Assert.Equal(new[] { "VN", "id-2", "id-1", "Guest" }, new[] { login.login._countrycode, login.getId(), login.getOldId(), login.GetLoginType() });
         login.LoadAccountInfo();
-        Assert.Equal((false, true), (login.isOldUer(login.AccountInfo), login.isOldUer(new AccountInfo())));
+        Assert.Equal((false, true), (login.isOldUser(login.AccountInfo), login.isOldUser(new AccountInfo())));
     }
 
     [Fact]
