@@ -14,7 +14,7 @@ public class TestServerRequest : MonoBehaviour
 
         System.Collections.Generic.Dictionary<string, string> headers = new System.Collections.Generic.Dictionary<string, string>();
         headers.Add("Content-Type", "application/json");
-        DeviceInfo info = new DeviceInfo();
+        info info = new info();
         info.id = "device0032323";
 
         string json = JsonUtility.ToJson(info);
@@ -118,7 +118,7 @@ public class TestPhysics : MonoBehaviour
 }
 
 [System.Serializable]
-public class DeviceInfo
+public class info
 {
     public string id;
 }

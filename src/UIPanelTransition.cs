@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class UIPanelTransition : MonoBehaviour
 {
-    public delegate void OnPanelTransitionComplete(UIPanel current);
+    public delegate void OnPanelTransistionComplete(UIPanel current);
 
-    OnPanelTransitionComplete panelTransitionCompleteCb;
+    OnPanelTransistionComplete panelTransistionCompleteCb;
 
-    public void SetPanelTransitionCompleteCallback(OnPanelTransitionComplete callback)
+    public void SetPanelTransitionCompleteCallback(OnPanelTransistionComplete callback)
     {
-        panelTransitionCompleteCb = callback;
+        panelTransistionCompleteCb = callback;
     }
 
     /// <summary>
@@ -48,9 +48,9 @@ public class UIPanelTransition : MonoBehaviour
         }
 
         // Called even when to is null, so the callback must accept null.
-        if (panelTransitionCompleteCb != null)
+        if (panelTransistionCompleteCb != null)
         {
-            panelTransitionCompleteCb(to);
+            panelTransistionCompleteCb(to);
         }
     }    
 }
